@@ -1,0 +1,30 @@
+using UnityEngine;
+using Mahjong;
+using Mahjong.GameModels;
+using Renvarix;
+
+public class ComboLabel : MonoBehaviour {
+
+	void Start()
+	{
+		EventDispatcher.Instance.addEventListener("comboMultiplierChanged", OnChange);
+	}
+
+	/// <summary>
+	/// Args[0] must be a boxed int. A multiplier of 1 means no combo and clears the label; 3 shows
+	/// "x3".
+	/// </summary>
+	virtual protected void OnChange(BaseEvent evt)
+	{
+		int i = (int) evt.Args[0];
+		if(i == 1)
+		{
+			gameObject.GetComponent<UILabel>().text = string.Empty;
+		}
+		else
+		{
+			gameObject.GetComponent<UILabel>().text = "x"+i;
+		}
+	}
+
+}

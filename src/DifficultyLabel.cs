@@ -1,0 +1,20 @@
+using UnityEngine;
+using Mahjong;
+using Renvarix;
+
+public class DifficultyLabel : MonoBehaviour {
+	
+	/// <summary>
+	/// Registered in Awake, so the listener exists before events dispatched from other objects'
+	/// Start.
+	/// </summary>
+	void Awake()
+	{
+		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+	}
+	
+	private void OnChange(BaseEvent evt)
+	{
+		gameObject.GetComponent<UISprite>().spriteName = Mahjong.GameModels.MatchConfig.difficulty.OptionSpriteName();
+	}
+}

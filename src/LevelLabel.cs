@@ -1,0 +1,14 @@
+using UnityEngine;
+using Renvarix;
+
+public class LevelLabel : MonoBehaviour {
+	void Awake()
+	{
+		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+	}
+	
+	private void OnChange(BaseEvent evt)
+	{
+		gameObject.GetComponent<UILabel>().text = Mahjong.GameModels.MatchConfig.level.ToString();
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using Mahjong.GameModels;
+using Mahjong;
+using Renvarix;
+
+public class LevelStar : MonoBehaviour {
+
+	// Use this for initialization
+	void Start ()
+	{
+		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_DIFFICULTY, OnChange);
+		EventDispatcher.Instance.addEventListener("gameFinished", OnChange);
+	}
+	
+	virtual protected void OnChange(Renvarix.BaseEvent evt)
+	{
+		int currentStar = PlayerInfo.getDifficultyStarCount(MatchConfig.difficulty);
+		int levelCount = LevelProvider.getNumLevels(MatchConfig.difficulty);
+		// Each level is worth up to 3 stars, e.g. 40 levels shows "n / 120".
+		int totalStar = levelCount * 3;
+		gameObject.GetComponent<UILabel>().text = currentStar.ToString() + " / " + totalStar.ToString();
+	}
+}

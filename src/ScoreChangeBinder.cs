@@ -1,0 +1,22 @@
+using UnityEngine;
+using Renvarix;
+using Mahjong.GameModels;
+
+/// <summary>
+/// Shows the current match points; nothing fills the label until "scoreChange" or "gameStarted"
+/// fires.
+/// </summary>
+public class ScoreChangeBinder : MonoBehaviour {	
+
+	private int mInt;
+
+	void Start () {
+		EventDispatcher.Instance.addEventListener("scoreChange", OnChange);
+		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+	}
+	
+	protected virtual void OnChange(BaseEvent evt){
+		mInt = MahjongGame.points;
+		gameObject.GetComponent<UILabel>().text = FormatNumbers.IntToString(mInt);
+	}
+}

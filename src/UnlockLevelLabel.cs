@@ -1,0 +1,21 @@
+using UnityEngine;
+using Renvarix;
+using Mahjong.GameModels;
+public class UnlockLevelLabel : MonoBehaviour
+	{
+		// Use this for initialization
+		void Start ()
+		{
+				EventDispatcher.Instance.addEventListener ("gameStarted", OnChange);
+				EventDispatcher.Instance.addEventListener (UIEvent.CHANGE_DIFFICULTY, OnChange);
+				EventDispatcher.Instance.addEventListener ("gameFinished", OnChange);
+		}
+	
+		protected virtual void OnChange (BaseEvent evt)
+		{
+				// Shows "unlocked / total" for the current difficulty, for example "4 / 30".
+				int maxLevels = LevelProvider.getNumLevels (MatchConfig.difficulty);
+				int unLockLevel = PlayerInfo.getLastUnlockedLevel (MatchConfig.difficulty);
+				gameObject.GetComponent<UILabel> ().text = unLockLevel.ToString () + " / " + maxLevels.ToString ();
+		}
+}
