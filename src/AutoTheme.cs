@@ -1,6 +1,6 @@
 using UnityEngine;
 using Renvarix;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 
 public class AutoTheme : ToggleButton {
     /// <summary>

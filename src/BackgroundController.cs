@@ -1,5 +1,5 @@
 using Mahjong;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 using UnityEngine;
 using Renvarix;
 

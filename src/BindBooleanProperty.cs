@@ -17,9 +17,9 @@ public class BindBooleanProperty : ToggleButton {
 
 		// With no event configured, the state is only read once at init and again after each
 		// click.
-		if(EventType.nameEvent != UIEvent.None)
+		if(EventType.nameEvent != UIEvent.UIName.NONE)
 		{
-			EventDispatcher.Instance.addEventListener(EventType.ToString(), OnChange);
+			EventDispatcher.Instance.addEventListener(EventType.nameEvent.ToString(), OnChange);
 		}
 	}
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Mahjong;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 using Renvarix;
 
 public class ComboLabel : MonoBehaviour {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Renvarix;
 using Mahjong;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 
 /// <summary>
 /// Board view controller with three nested containers: ResizableContainer carries pinch position

@@ -2,7 +2,7 @@ using UnityEngine;
 using Renvarix;
 using Renvarix.Android;
 using System;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 
 public class GameHUD : MonoBehaviour
 {

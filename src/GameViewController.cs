@@ -3,7 +3,7 @@ using UnityEngine;
 using Renvarix;
 using System.Collections.Generic;
 using Mahjong;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 
 public class GameViewController : MonoBehaviour
 {
@@ -296,7 +296,7 @@ public class GameViewController : MonoBehaviour
 	}
 	
 	void sendScoreToLeaderBord(int levelScore){
-		long leaderBordScore = PlayerInfo.getTotalScore(MatchConfig.difficulty);
+		long leaderBordScore = (long)PlayerInfo.getTotalScore(GameModels.MatchConfig.difficulty);
 		GLog.d(TAG, "Send score to leaderboard: " + leaderBordScore);
 		GameServicesController.Instance.ReportScore(MatchConfig.difficulty.LeaderboardId(), leaderBordScore);
 	}

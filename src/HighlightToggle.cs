@@ -1,5 +1,5 @@
 using UnityEngine;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 using Renvarix;
 
 public class HighlightToggle : ToggleButton {

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 using Prime31;
 
 public class InitialRemoteConfigController : MonoBehaviour {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 using Renvarix;
 
 public class LevelItemContainer : MonoBehaviour

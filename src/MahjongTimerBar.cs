@@ -1,6 +1,6 @@
 using Renvarix;
 using UnityEngine;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 
 /// <summary>
 /// Shows the match timer as a bar scaled vertically, plus a frozen overlay toggled by the

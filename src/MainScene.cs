@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Prime31;
 using Mahjong;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 using Renvarix;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Renvarix;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 
 /// <summary>
 /// Shows the player's total stars, refreshed at start and on each "gameFinished".

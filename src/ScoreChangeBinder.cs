@@ -1,6 +1,6 @@
 using UnityEngine;
 using Renvarix;
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 
 /// <summary>
 /// Shows the current match points; nothing fills the label until "scoreChange" or "gameStarted"

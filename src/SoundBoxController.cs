@@ -1,4 +1,4 @@
-using Mahjong.GameModels;
+using static Mahjong.GameModels;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine; 
 using System;
-using GameModels;
 using Renvarix;
 
 namespace Mahjong
@@ -95,8 +94,8 @@ namespace Mahjong
 	
 	public void OnChangeHighlight(BaseEvent evt)
 	{
-		GLog.d(TAG, "timer - change highlight: " + MahjongGame.highlight);
-		if(MahjongGame.highlight){
+		GLog.d(TAG, "timer - change highlight: " + GameModels.MahjongGame.highlight);
+		if(GameModels.MahjongGame.highlight){
 			_downPerSecond = _downPerSecondHighlightOn;
 		}else{
 			_downPerSecond = _downPerSecondHighlightOff;
