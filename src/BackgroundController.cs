@@ -66,12 +66,12 @@ public class BackgroundController : MonoBehaviour
 
     private void OnChangeBackground(BaseEvent evt)
     {
-        setTexture(MatchConfig.difficulty.DifficultyToTheme().AtlasPath());
+        setTexture(GameModels.MatchConfig.difficulty.DifficultyToTheme().AtlasPath());
     }
 
     private void OnStartGame(BaseEvent evt)
     {
-        if (!MatchConfig.difficulty.isSpecial() && PlayerInfo.autoThemeOn)
+        if (!GameModels.MatchConfig.difficulty.isSpecial() && PlayerInfo.autoThemeOn)
         {
             MahjongTheme newTheme;
             System.Array values = System.Enum.GetValues(typeof(MahjongTheme));

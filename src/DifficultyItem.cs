@@ -87,7 +87,7 @@ public class DifficultyItem : MonoBehaviour {
 		{
 			// Both values are set before CHANGE_DIFFICULTY so listeners read the new difficulty.
 			PlayerInfo.selectedDifficulty = Difficulty;
-			MatchConfig.difficulty = Difficulty;
+			GameModels.MatchConfig.difficulty = Difficulty;
 			
 			EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_DIFFICULTY);
 
@@ -132,7 +132,7 @@ public class DifficultyItem : MonoBehaviour {
 
 	private void OnNextDifficulty(BaseEvent evt)
 	{
-		if(MatchConfig.difficulty == this.Difficulty)
+		if(GameModels.MatchConfig.difficulty == this.Difficulty)
 		{
 			// Centers now and again after 0.4s.
 			centerContainer.CenterOn(gameObject.transform);

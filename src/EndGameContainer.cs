@@ -57,8 +57,8 @@ public class EndGameContainer : MonoBehaviour {
 		InvokeRepeating("AddLabel", 0.1f, 0.01f);
 
 		ScoreLabel.GetComponent<UILabel>().text = "0";
-		LevelLabel.GetComponent<UILabel>().text = MatchConfig.level.ToString();
-		DifficultyLabel.GetComponent<UISprite>().spriteName = MatchConfig.difficulty.OptionSpriteName();
+		LevelLabel.GetComponent<UILabel>().text = GameModels.MatchConfig.level.ToString();
+		DifficultyLabel.GetComponent<UISprite>().spriteName = GameModels.MatchConfig.difficulty.OptionSpriteName();
 
 		// Re-hides the star animations after the last star, e.g. at 3.0s for three stars.
 		Invoke("Start", totalStars*0.5f + 1.5f);

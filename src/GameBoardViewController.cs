@@ -292,7 +292,7 @@ public class GameBoardViewController : MonoBehaviour
 	{
 		GLog.d(TAG, "ResizeAndAdjustPosition");
 		
-		_tileArea = getTileContainerRect(MahjongGame.piecesLayerMap);
+		_tileArea = getTileContainerRect(GameModels.MahjongGame.piecesLayerMap);
 		//check bigger side / Max width or height
 		
 		float boardWidth;
@@ -361,7 +361,7 @@ public class GameBoardViewController : MonoBehaviour
 			resizeAndAdjustPosition();
 		}else{
 			GLog.d(TAG, "will reset offset - old tile area: " + _tileArea);
-			_tileArea = getTileContainerRect(MahjongGame.piecesLayerMap);
+			_tileArea = getTileContainerRect(GameModels.MahjongGame.piecesLayerMap);
 			resetOffset();
 		}
 	}

@@ -71,8 +71,8 @@ public class GameViewController : MonoBehaviour
 
 	public void OnGameStart(BaseEvent evt)
 	{
-		MahjongDifficulty difficult = MatchConfig.difficulty;
-		int level = MatchConfig.level;
+		MahjongDifficulty difficult = GameModels.MatchConfig.difficulty;
+		int level = GameModels.MatchConfig.level;
 		MahjongTile tileTheme = PlayerInfo.tileId;
 		_maxLayer = 0;
 		
@@ -83,7 +83,7 @@ public class GameViewController : MonoBehaviour
 		
 		_spriteSheet = SpriteSheet.load(tileTheme.AtlasPath());
 		
-		MahjongGame.startMatch(difficult, level);
+		GameModels.MahjongGame.startMatch(difficult, level);
 	}
 	
 	public void OnGameStarted(BaseEvent evt)
@@ -91,11 +91,11 @@ public class GameViewController : MonoBehaviour
 		GLog.d(TAG, "OnGameStarted");
 
 		transform.localPosition = Vector3.zero;
-		configLevel(MahjongGame.piecesLayerMap, MahjongGame.pieces);
+		configLevel(GameModels.MahjongGame.piecesLayerMap, GameModels.MahjongGame.pieces);
 		_gameBoardViewController.reset();
 		_gameBoardViewController.resizeAndAdjustPosition(false);
 		_firstSelectedTile = null;
-		MahjongGame.highlight = PlayerInfo.highlight;
+		GameModels.MahjongGame.highlight = PlayerInfo.highlight;
 		EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_HIGHLIGHT);
 		updateHighlightedPieces();
 
@@ -104,7 +104,7 @@ public class GameViewController : MonoBehaviour
 		GLog.d(TAG, "Match started!");
 
 		this.shuffleCount = 0;
-		AnalyticsController.googleAnalytics.LogEvent (MatchConfig.difficulty.ToString(),MatchConfig.level.ToString (), "Game Started", 0);
+		AnalyticsController.googleAnalytics.LogEvent (GameModels.MatchConfig.difficulty.ToString(),GameModels.MatchConfig.level.ToString (), "Game Started", 0);
 		// Tile clicks are only listened to between gameStarted and gameFinished, so the board
 		// ignores input once a match ends.
 		EventDispatcher.Instance.addEventListener("tileClick", OnTileClicked);
@@ -118,7 +118,7 @@ public class GameViewController : MonoBehaviour
 	void showTutorialIfFirstUse()
 	{
 		GLog.d(TAG, "Show TUTORIAL");
-		if (PlayerInfo.firstTime && MatchConfig.level >= 3)
+		if (PlayerInfo.firstTime && GameModels.MatchConfig.level >= 3)
 		{
 			EventDispatcher.Instance.dispatchEvent(new BaseEvent(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP));
 			PlayerInfo.firstTime = false;
@@ -166,7 +166,7 @@ public class GameViewController : MonoBehaviour
 
 		// With highlighting off, the board's highlight state is still refreshed once at the end of
 		// the match.
-		if (!MahjongGame.highlight) {
+		if (!GameModels.MahjongGame.highlight) {
 			updateHighlightedPieces();
 		}
 
@@ -174,9 +174,9 @@ public class GameViewController : MonoBehaviour
 		EventDispatcher.Instance.dispatchEvent(SoundEvent.STOP_MUSIC);
 
 		//	GA -- GAME FINISHED
-		AnalyticsController.googleAnalytics.LogEvent("Game", "Finished", MatchConfig.difficulty.ToString() + " - " +  MatchConfig.level.ToString(), (int)evt.Args[2]);
-		AnalyticsController.googleAnalytics.LogEvent("Shuffle", "qtd", MatchConfig.difficulty.ToString() + " - " +  MatchConfig.level.ToString(), shuffleCount);
-		AnalyticsController.googleAnalytics.LogEvent("Restart", "qtd", MatchConfig.difficulty.ToString() + " - " +  MatchConfig.level.ToString(), restartCount);
+		AnalyticsController.googleAnalytics.LogEvent("Game", "Finished", GameModels.MatchConfig.difficulty.ToString() + " - " +  GameModels.MatchConfig.level.ToString(), (int)evt.Args[2]);
+		AnalyticsController.googleAnalytics.LogEvent("Shuffle", "qtd", GameModels.MatchConfig.difficulty.ToString() + " - " +  GameModels.MatchConfig.level.ToString(), shuffleCount);
+		AnalyticsController.googleAnalytics.LogEvent("Restart", "qtd", GameModels.MatchConfig.difficulty.ToString() + " - " +  GameModels.MatchConfig.level.ToString(), restartCount);
 		restartCount = 0;
 		shuffleCount = 0;
 
@@ -215,14 +215,14 @@ public class GameViewController : MonoBehaviour
 			_firstSelectedTile = null;
 		}
 		EventDispatcher.Instance.dispatchEvent ("BUTTON_TOUCH");
-		MahjongGame.shuffle();		
+		GameModels.MahjongGame.shuffle();		
 	}
 
 	private void OnShuffle(BaseEvent evt)
 	{
 		GLog.d(TAG, "On Shuffle");
 		// Shuffling rebuilds every tile view from the new layout.
-		configLevel(MahjongGame.piecesLayerMap, MahjongGame.pieces);
+		configLevel(GameModels.MahjongGame.piecesLayerMap, GameModels.MahjongGame.pieces);
 		_gameBoardViewController.resizeAndAdjustPosition(false);
 		updateHighlightedPieces();
 		shuffleCount ++;
@@ -246,7 +246,7 @@ public class GameViewController : MonoBehaviour
 		
 		// With the board empty there is nothing left to resize or highlight, and the end of the
 		// match is handled by the gameFinished event.
-		if (MahjongGame.piecesOnBoard == 0) {
+		if (GameModels.MahjongGame.piecesOnBoard == 0) {
 			return;
 		}
 
@@ -298,7 +298,7 @@ public class GameViewController : MonoBehaviour
 	void sendScoreToLeaderBord(int levelScore){
 		long leaderBordScore = (long)PlayerInfo.getTotalScore(GameModels.MatchConfig.difficulty);
 		GLog.d(TAG, "Send score to leaderboard: " + leaderBordScore);
-		GameServicesController.Instance.ReportScore(MatchConfig.difficulty.LeaderboardId(), leaderBordScore);
+		GameServicesController.Instance.ReportScore(GameModels.MatchConfig.difficulty.LeaderboardId(), leaderBordScore);
 	}
 
 	public void configLevel(MahjongPiece[][][] levelMap, List<MahjongPiece> pieces)
@@ -374,7 +374,7 @@ public class GameViewController : MonoBehaviour
 	public void updateHighlightedPieces()
 	{
 		MahjongPiece removablePiece;
-		if (MahjongGame.highlight)
+		if (GameModels.MahjongGame.highlight)
 		{
 			for(int j = 0; j < _tiles.Count; j++) {
 				_tiles[j].highlightColor = Tile.DEFAULT_HIGHLIGHT_COLOR;
@@ -390,8 +390,8 @@ public class GameViewController : MonoBehaviour
 		
 		// Removable pieces are never highlighted. When highlighting is on, this leaves only the
 		// blocked tiles marked.
-		for (int i = 0; i < MahjongGame.removablePieces.Count; i++) {
-			removablePiece = MahjongGame.removablePieces[i];
+		for (int i = 0; i < GameModels.MahjongGame.removablePieces.Count; i++) {
+			removablePiece = GameModels.MahjongGame.removablePieces[i];
 			_tiles[removablePiece.id].highlighted = false;
 		}
 	}
@@ -490,8 +490,8 @@ public class GameViewController : MonoBehaviour
 
 	private bool findInRemovablePieces(int id)
 	{
-		for (int i = 0; i < MahjongGame.removablePieces.Count; i++) {
-			if (MahjongGame.removablePieces[i].id == id) {
+		for (int i = 0; i < GameModels.MahjongGame.removablePieces.Count; i++) {
+			if (GameModels.MahjongGame.removablePieces[i].id == id) {
 				return true;
 			}
 		}
@@ -531,7 +531,7 @@ public class GameViewController : MonoBehaviour
 			checkIfCanMatchPiece(tile);
 		}
 		else if (!System.Object.ReferenceEquals(tile, _firstSelectedTile)) {
-			bool isMatchingPieces = MahjongGame.matchPieces(_firstSelectedTile.id, tile.id);
+			bool isMatchingPieces = GameModels.MahjongGame.matchPieces(_firstSelectedTile.id, tile.id);
 			if(isMatchingPieces) {
 				EventDispatcher.Instance.dispatchEvent("MATCH_SOUND");
 				_firstSelectedTile.selected = false;
@@ -556,7 +556,7 @@ public class GameViewController : MonoBehaviour
 
 	public void checkIfCanMatchPiece(Tile t)
 	{
-		List<MahjongPiece> removablePieces = MahjongGame.removablePieces;
+		List<MahjongPiece> removablePieces = GameModels.MahjongGame.removablePieces;
 		for (int i = 0; i < removablePieces.Count; i++) {
 			if (removablePieces[i].id != t.id && removablePieces[i].value == t.value) {
 				EventDispatcher.Instance.dispatchEvent("playerCanMatchPiece");
@@ -567,7 +567,7 @@ public class GameViewController : MonoBehaviour
 
 	public void Update()
 	{
-		MahjongGame.advanceTime();
+		GameModels.MahjongGame.advanceTime();
 	}
 
 	public void OnClickPause()
@@ -578,7 +578,7 @@ public class GameViewController : MonoBehaviour
 	public void OnClickUndo()
 	{
 		GLog.d(TAG, "OnClick - undo");
-		RemovedPieces restoredPieces = MahjongGame.undo();
+		RemovedPieces restoredPieces = GameModels.MahjongGame.undo();
 
 		if (restoredPieces == null) {
 			return;
@@ -612,7 +612,7 @@ public class GameViewController : MonoBehaviour
 			return;
 		}
 
-		_currentHint = MahjongGame.hint();
+		_currentHint = GameModels.MahjongGame.hint();
 		
 		if(_currentHint == null) {
 			GLog.d(TAG, "Hint: no more moves");
@@ -644,7 +644,7 @@ public class GameViewController : MonoBehaviour
 	
 	public void OnStealBtnClick() 
 	{
-		List<MahjongPiece> hintPieces = MahjongGame.hint(true);
+		List<MahjongPiece> hintPieces = GameModels.MahjongGame.hint(true);
 		
 		if(hintPieces == null) {
 			GLog.d(TAG, "no more moves");
@@ -657,6 +657,6 @@ public class GameViewController : MonoBehaviour
 		}	
 		// The pair is matched directly without touching the selection, so any earlier pick is
 		// cleared first.
-		MahjongGame.matchPieces(hintPieces[0].id, hintPieces[1].id);
+		GameModels.MahjongGame.matchPieces(hintPieces[0].id, hintPieces[1].id);
 	}
 }

@@ -39,7 +39,7 @@ public class LevelItem : MonoBehaviour
 		NGUITools.SetActive(LockObject, locked);
 		
 		ButtonComponent = gameObject.GetComponent<BaseButton>();
-		// Inserted first, so MatchConfig.level is set before the other onClick handlers run.
+		// Inserted first, so GameModels.MatchConfig.level is set before the other onClick handlers run.
 		ButtonComponent.onClick.Insert(0, new EventDelegate(this, "OnClickHandler"));
 	}
 	
@@ -48,7 +48,7 @@ public class LevelItem : MonoBehaviour
 	{
 		if(!locked)
 		{
-			MatchConfig.level = level;
+			GameModels.MatchConfig.level = level;
 			
 			EventDispatcher.Instance.dispatchEvent("startGame");
 			MainScene.smartAds.ShowStartMatch();
@@ -61,7 +61,7 @@ public class LevelItem : MonoBehaviour
 		setStars(stars);
 		setLevel(level);
 
-		MahjongDifficulty diff = MatchConfig.difficulty;
+		MahjongDifficulty diff = GameModels.MatchConfig.difficulty;
 		gameObject.GetComponent<UISprite>().spriteName = diff.LevelSpriteName();
 	}
 

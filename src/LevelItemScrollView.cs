@@ -46,8 +46,8 @@ public class LevelItemScrollView : MonoBehaviour
 	private void OnGameFinished(BaseEvent evt)
 	{
 		//Configuração final da fase terminada.
-		int level = MatchConfig.level;
-		MahjongDifficulty difficulty = MatchConfig.difficulty;
+		int level = GameModels.MatchConfig.level;
+		MahjongDifficulty difficulty = GameModels.MatchConfig.difficulty;
 		
 		int stars = PlayerInfo.getLevelStars(difficulty, level);
 		
@@ -82,12 +82,12 @@ public class LevelItemScrollView : MonoBehaviour
 	
 	private void OnChangeDifficulty(BaseEvent evt)
 	{
-		if(currentDifficulty != MatchConfig.difficulty)
+		if(currentDifficulty != GameModels.MatchConfig.difficulty)
 		{
 			DestroyChildren();
 			OnInit ();
 			gameObject.transform.localPosition = Vector3.zero;
-			currentDifficulty = MatchConfig.difficulty;
+			currentDifficulty = GameModels.MatchConfig.difficulty;
 		}
 		Invoke ("Reposition", 0.05f);
 		Invoke ("CenterOnLastUnlockLevel", 0.2f);
@@ -111,21 +111,21 @@ public class LevelItemScrollView : MonoBehaviour
 
 	public void CenterOnCurrentLevel()
 	{
-		int currLevel = MatchConfig.level;
+		int currLevel = GameModels.MatchConfig.level;
 		centerOnChild.CenterOn(getLevelPageByLevel(currLevel).transform);
 		GLog.d(TAG, "CenterOnCurrentLevel");
 	}
 
 	public void CenterOnNextLevel()
 	{
-		int nextLevel = MatchConfig.level + 1;
+		int nextLevel = GameModels.MatchConfig.level + 1;
 		// Past the last level, the lookup falls back to the last page.
 		centerOnChild.CenterOn(getLevelPageByLevel(nextLevel).transform);
 	}
 
 	public void OnInit()
 	{		
-		MahjongDifficulty diff = MatchConfig.difficulty;
+		MahjongDifficulty diff = GameModels.MatchConfig.difficulty;
 		
 		int levelCount = LevelProvider.getNumLevels(diff);
 		int lastUnlockedLevel = PlayerInfo.getLastUnlockedLevel(diff);

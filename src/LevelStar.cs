@@ -15,8 +15,8 @@ public class LevelStar : MonoBehaviour {
 	
 	virtual protected void OnChange(Renvarix.BaseEvent evt)
 	{
-		int currentStar = PlayerInfo.getDifficultyStarCount(MatchConfig.difficulty);
-		int levelCount = LevelProvider.getNumLevels(MatchConfig.difficulty);
+		int currentStar = PlayerInfo.getDifficultyStarCount(GameModels.MatchConfig.difficulty);
+		int levelCount = LevelProvider.getNumLevels(GameModels.MatchConfig.difficulty);
 		// Each level is worth up to 3 stars, e.g. 40 levels shows "n / 120".
 		int totalStar = levelCount * 3;
 		gameObject.GetComponent<UILabel>().text = currentStar.ToString() + " / " + totalStar.ToString();

@@ -176,7 +176,7 @@ public class MainScene : BaseScene {
 
     void OnGameStarted(BaseEvent evt)
     {
-        AnalyticsController.googleAnalytics.LogEvent("Game", "Start", MatchConfig.difficulty + " - " + MatchConfig.level, 0);
+        AnalyticsController.googleAnalytics.LogEvent("Game", "Start", GameModels.MatchConfig.difficulty + " - " + GameModels.MatchConfig.level, 0);
     }
 
     void Lock()
@@ -220,7 +220,7 @@ public class MainScene : BaseScene {
         }
         else if (currentIndex == contentList.IndexOf(level))
         { 
-            if(MatchConfig.difficulty.isSpecial())
+            if(GameModels.MatchConfig.difficulty.isSpecial())
             {
                 if (!theme.activeSelf)
                 {
@@ -255,7 +255,7 @@ public class MainScene : BaseScene {
 
         if (content == level)
         {
-            AnalyticsController.googleAnalytics.LogScreen(MatchConfig.difficulty + " - " + content.GetComponent<BaseScene>().SceneName);
+            AnalyticsController.googleAnalytics.LogScreen(GameModels.MatchConfig.difficulty + " - " + content.GetComponent<BaseScene>().SceneName);
         }
         else
         {
@@ -377,10 +377,10 @@ public class MainScene : BaseScene {
     {
         // The game is paused before the pause screen opens. The auto option is turned off for the
         // casino and football difficulties.
-        MahjongGame.pause();
+        GameModels.MahjongGame.pause();
         var pauseScreen = pause.GetComponent<PauseScreen>();
-        pauseScreen.autoEnabled = !(MatchConfig.difficulty == MahjongDifficulty.CASINO ||
-                                    MatchConfig.difficulty == MahjongDifficulty.FOOTBALL);
+        pauseScreen.autoEnabled = !(GameModels.MatchConfig.difficulty == MahjongDifficulty.CASINO ||
+                                    GameModels.MatchConfig.difficulty == MahjongDifficulty.FOOTBALL);
         MoveContents(pause, DirectionScene.RIGHT, game, DirectionScene.LEFT);
         theme.GetComponent<BaseScene>().toCenter();
     }
@@ -389,7 +389,7 @@ public class MainScene : BaseScene {
     {
 		GLog.d(TAG, "GotoGameFromPause");
         MoveContents(game, DirectionScene.LEFT, pause, DirectionScene.RIGHT);
-        MahjongGame.resume();
+        GameModels.MahjongGame.resume();
     }
 
     public void GotoEndFromGame()
@@ -443,19 +443,19 @@ public class MainScene : BaseScene {
 		GLog.d(TAG, "GotoNextGameFromEndGame");
         // Past the last level of a difficulty, the player goes to the next difficulty and is sent
         // to the difficulty screen instead of starting a game.
-        int level = MatchConfig.level + 1;
-        MahjongDifficulty difficulty = MatchConfig.difficulty;
+        int level = GameModels.MatchConfig.level + 1;
+        MahjongDifficulty difficulty = GameModels.MatchConfig.difficulty;
         if (level > LevelProvider.getNumLevels(difficulty))
         {
-            MatchConfig.difficulty = difficulty.nextDifficulty();
-            GLog.d(TAG, "Difficulty: " + MatchConfig.difficulty);
+            GameModels.MatchConfig.difficulty = difficulty.nextDifficulty();
+            GLog.d(TAG, "Difficulty: " + GameModels.MatchConfig.difficulty);
             EventDispatcher.Instance.dispatchEvent(UIEvent.NEXT_DIFFICULTY);
             GotoDifficultyFromEndGame();
         }
         else
         {
             // Only the level goes up; the difficulty stays the same here.
-            MatchConfig.level++;
+            GameModels.MatchConfig.level++;
             GotoGameFromEndGame();
         }
     }
@@ -525,7 +525,7 @@ public class MainScene : BaseScene {
         }
         EtceteraAndroidManager.alertButtonClickedEvent -= RestartGameFromAlert;
         // Logged on every dialog answer, including no.
-        AnalyticsController.googleAnalytics.LogEvent("Game", "Restart", MatchConfig.difficulty + " - " + MatchConfig.level, 0);
+        AnalyticsController.googleAnalytics.LogEvent("Game", "Restart", GameModels.MatchConfig.difficulty + " - " + GameModels.MatchConfig.level, 0);
     }
 
     public void GotoHomeFromPause()
