@@ -45,9 +45,12 @@ public class SpriteSheet {
 	}
 
 	/// <summary>
-	/// Drops the sheet's references to its sprites; tiles that still hold one keep it.
+	/// Unloads the sheet's sprites and forgets them; tiles that still hold one keep it.
 	/// </summary>
 	public void dispose() {
+		foreach (Sprite sprite in _sprites.Values) {
+			Resources.UnloadAsset(sprite);
+		}
 		_sprites.Clear();
 	}
 }
