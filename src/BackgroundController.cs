@@ -19,9 +19,9 @@ public class BackgroundController : MonoBehaviour
 		{ 
 			_background_ID = value;
 			PlayerInfo.themeId = _background_ID;
-            EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_THEME, OnChangeBackground);
+            EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_THEME, OnChangeTheme);
             EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_THEME);
-			EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_THEME, OnChangeBackground);
+			EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_THEME, OnChangeTheme);
 			setTexture(_background_ID.AtlasPath());
 		}
 	}

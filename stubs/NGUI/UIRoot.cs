@@ -3,5 +3,5 @@ using UnityEngine;
 
 public class UIRoot : MonoBehaviour
 {
-    public int manualHeight = 1280;
+    public int manualHeight = 720;
 }

@@ -87,6 +87,7 @@ namespace Mahjong.Tests
                 board.piecesLayerMap[p.layer][p.indexY][p.indexX] = null;
             }
             board.piecesOnBoard -= 2;
+            board.removablePieces = MahjongUtils.setRemovablePieces(board.piecesLayerMap, board.pieces);
             var places = board.pieces.Where(p => p != null).Select(p => (p.layer, p.indexY, p.indexX)).OrderBy(t => t).ToList();
 
             board.shuffle(true);
