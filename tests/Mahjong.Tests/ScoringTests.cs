@@ -8,14 +8,10 @@ namespace Mahjong.Tests
 {
     public class ScoringTests
     {
-        static bool MatchAFreePair(MahjongGame game)
+        // Taking the pairs in the order the generator dealt them always finds them free.
+        static List<MahjongPiece> DealOrder(MahjongGame game)
         {
-            var free = game.removablePieces;
-            foreach (var a in free)
-                foreach (var b in free)
-                    if (a.id != b.id && a.value == b.value)
-                        return game.matchPieces(a.id, b.id);
-            return false;
+            return game.pieces.OrderBy(p => p.addedToBoardAt).ToList();
         }
 
         [Fact]
@@ -33,8 +29,9 @@ namespace Mahjong.Tests
                 Assert.False(game.matchPieces(first.id, other.id));
             Assert.Equal(0, game.points);
 
-            Assert.True(MatchAFreePair(game));
-            Assert.True(MatchAFreePair(game));
+            var order = DealOrder(game);
+            Assert.True(game.matchPieces(order[0].id, order[1].id));
+            Assert.True(game.matchPieces(order[2].id, order[3].id));
             Assert.Equal(20, game.points);
             Assert.Equal(tiles - 4, game.piecesOnBoard);
             Assert.True(game.canUndo);
@@ -65,8 +62,7 @@ namespace Mahjong.Tests
             EventHandler onFinished = evt => finished = evt.Args;
             EventDispatcher.Instance.addEventListener("gameFinished", onFinished);
             game.startMatch(MahjongDifficulty.EASY, 3);
-            // Taking the pairs in the order the generator dealt them always clears the board.
-            var order = game.pieces.OrderBy(p => p.addedToBoardAt).ToList();
+            var order = DealOrder(game);
             for (int i = 0; i < order.Count; i += 2)
                 Assert.True(game.matchPieces(order[i].id, order[i + 1].id));
             EventDispatcher.Instance.removeEventListener("gameFinished", onFinished);
