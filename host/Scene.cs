@@ -162,7 +162,9 @@ public static class Scene
             Label(page, "Text", "help.page" + i);
             pages.contents.Add(page);
         }
-        pages.nextButton = Button(help, "Next", "help.next", pages, "nextContent");
+        pages.nextButton = Button(help, "Next", "help.next", pages, "nextContent", typeof(PlaySound));
+        pages.nextButton.GetComponent<PlaySound>().sound = Clip("PageFX");
+        pages.nextButton.GetComponent<PlaySound>().timing = PlaySound.Timing.ON_CLICK;
         pages.prevButton = Button(help, "Prev", "help.prev", pages, "prevContent");
         return help;
     }

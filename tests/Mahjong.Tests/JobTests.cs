@@ -177,7 +177,8 @@ public class JobTests
         s.Send("click help");
         var help = Show(s);
         Assert.True(Label(help, "Help/Pages/Page1/Text") != null && !Shows(help, "Help/Prev"));
-        for (int i = 0; i < 3; i++)
+        Assert.Contains("[audio] play PageFX", s.Send("click next")); // the button's PlaySound
+        for (int i = 0; i < 2; i++)
             s.Send("click next");
         help = Show(s);
         Assert.True(Label(help, "Help/Pages/Page4/Text") != null && !Shows(help, "Help/Next"));
