@@ -119,9 +119,7 @@ public static class Scene
         Label(home, "TotalScore", null, typeof(TotalStars));
         Label(home, "StarsCaption", "home.stars");
         Label(home, "Stars", null, typeof(PlayerStarsProperty));
-        BindBooleanProperty sound = Toggle(home, "Sound", "pause.sound", typeof(BindBooleanProperty)).GetComponent<BindBooleanProperty>();
-        sound.EventType = new UIEvent { nameEvent = UIEvent.UIName.CHANGE_SOUND };
-        sound.BindProperty = new PropertyReference(GameModels.PlayerInfo, "soundOn");
+        Toggle(home, "Sound", "pause.sound", typeof(SoundToggle));
         Toggle(home, "Music", "pause.music", typeof(MusicToggle));
 
         GameObject info = m.info = Screen(ms, "Info", false);

@@ -141,6 +141,7 @@ namespace Mahjong
 					int remainingTimeBonus = Mathf.FloorToInt(_timerModel.current * _state.points * 0.5f);
 
 					GameModels.PlayerInfo.setLevelScore (_state.currentLevel.difficulty, (int) _state.currentLevel.identifier, _state.points + remainingTimeBonus);
+					EventDispatcher.Instance.dispatchEvent(new BaseEvent(UIEvent.CHANGE_TOTAL_STARS));
 					GameModels.PlayerInfo.setLevelUnlocked (_state.currentLevel.difficulty, (int) _state.currentLevel.identifier + 1);
 					_comboModel.OnFinish();
 					GameModels.PlayerInfo.setLevelStars(GameModels.MatchConfig.difficulty, GameModels.MatchConfig.level, _timerModel.stars);

@@ -379,6 +379,19 @@ public class JobTests
         Assert.False(Shows(levels, Slot(3) + "/Locker"));
         Assert.InRange(LevelStars(levels, 1), stars, 3);
         Assert.InRange(LevelStars(levels, 2), 1, 3);
+        s.Send("key escape");
+        s.Send("key escape");
+        Assert.True(int.Parse(Label(Show(s), "Home/TotalScore")) > score); // the total follows each finished match
+        // Past Easy's last level, Next leads to the difficulty screen with Medium in the centre.
+        using var last = new HostSession(Save("{\"unlockedLevels\":{\"EASY\":100}}"));
+        GoToLevel(last, "easy", 10); // slot 10 of the last page is level 100
+        last.Send("click ZoomTutorial");
+        FinishBoard(last);
+        last.Send("wait 3");
+        last.Send("click next");
+        var difficulty = Show(last);
+        Assert.Equal("Difficulty", Screens(difficulty));
+        Assert.Contains("  sprite Difficulty/Carousel/MEDIUM MEDIUM scale 1.18 1.18", difficulty);
     }
 
     [Fact]
@@ -449,6 +462,10 @@ public class JobTests
         var home = Show(s);
         Assert.True(Shows(home, "Home/Music/Off") && Shows(home, "Home/Sound/Off"));
         Assert.Contains("[audio] play ButtonFX", s.Send("click sound").Concat(s.Send("click info")));
+        s.Send("key escape");
+        GoToLevel(s, "easy", 1);
+        s.Send("click pause");
+        Assert.True(Shows(Show(s), "Pause/Sound/On")); // the pause toggle follows the home one
     }
 
     [Fact]
