@@ -125,7 +125,7 @@ public class EasyLocalizationDic : ScriptableObject {
                 continue;
             }
 
-            if (s.StartsWith("\"") && s.EndsWith("\""))
+            if (s.StartsWith("\"") && s.EndsWith("\"") && s != "\"")
             {
                 if(s.EndsWith("\"\"") && !s.EndsWith("\"\"\"") && s != "\"\""){
                     quoted = true;
@@ -137,7 +137,7 @@ public class EasyLocalizationDic : ScriptableObject {
                 continue;
             }
 
-            if (s.StartsWith("\"") && !s.EndsWith("\""))
+            if (s.StartsWith("\"") && (!s.EndsWith("\"") || s == "\""))
             {
                 quoted = true;
                 yea += s.Substring(1);

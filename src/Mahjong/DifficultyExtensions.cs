@@ -65,7 +65,7 @@ namespace Mahjong
 			leaderboardNames.Add(MahjongDifficulty.HARD, "LEADERBOARD_ID_HARD");
 			leaderboardNames.Add(MahjongDifficulty.FOOTBALL, "LEADERBOARD_ID_FOOTBALL");
 			leaderboardNames.Add(MahjongDifficulty.CASINO, "LEADERBOARD_ID_CASINO");
-			leaderboardNames.Add(MahjongDifficulty.FRUITS, "LEADERBOARD_ID_CASINO");
+			leaderboardNames.Add(MahjongDifficulty.FRUITS, "LEADERBOARD_ID_FRUITS");
 		}
 
 		/// <summary>

@@ -27,10 +27,10 @@ namespace Mahjong {
 			AndroidJavaClass UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject currentActivity = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			bool isExternalStorageReadable = currentActivity.Call<bool>("isExternalStorageReadable");
-			// When external storage cannot be read, persistentDataPath is never assigned here, so
-			// loads and saves use whatever value the field already holds.
+			// When external storage cannot be read, the save stays in the internal path.
 			if (!isExternalStorageReadable) {
 				// External storage is not useable at the moment - continue without checking and moving the savegame file
+				persistentDataPath = currentActivity.Call<string>("getInternalStorageDataPath");
 			} else {
 				string externalStoragePath = currentActivity.Call<string>("getExternalStorageDataPath");
 				string internalStoragePath = currentActivity.Call<string>("getInternalStorageDataPath");

@@ -141,6 +141,12 @@ GLog.d("MahjongBoard", "Shuffle");
                 removablePieces[0].indexX = Convert.ToInt32(emptySpot.x);
                 removablePieces[0].indexY = Convert.ToInt32(emptySpot.y);
 
+                // The spot lies past the furthest piece, so layer 0 grows to hold it.
+                Array.Resize(ref piecesLayerMap[0], Math.Max(piecesLayerMap[0].Length, removablePieces[0].indexY + 1));
+                for (int y = 0; y < piecesLayerMap[0].Length; y++) {
+                    Array.Resize(ref piecesLayerMap[0][y], Math.Max(piecesLayerMap[0][y] == null ? 0 : piecesLayerMap[0][y].Length, removablePieces[0].indexX + 1));
+                }
+
                 piecesLayerMap[removablePieces[0].layer][removablePieces[0].indexY][removablePieces[0].indexX] = removablePieces[0];
 
                 removablePieces = MahjongUtils.setRemovablePieces(piecesLayerMap, pieces);
@@ -154,8 +160,7 @@ GLog.d("MahjongBoard", "Shuffle");
 
         /// <summary>
         /// Returns (maxX+2, maxY+2) over all occupied cells. For example, max x 10 and max y 7 give
-        /// (12, 9). The caller writes to layer 0 at that spot, which must lie inside that layer's
-        /// arrays.
+        /// (12, 9). The caller writes to layer 0 at that spot, growing that layer's arrays to hold it.
         /// </summary>
         private Vector2 findFreePlace(MahjongPiece[][][] levelMap) {
             int minY = 9999;

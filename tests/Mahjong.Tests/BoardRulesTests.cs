@@ -61,6 +61,17 @@ namespace Mahjong.Tests
             }
         }
 
+        [Fact]
+        public void ALoneFreeTileMovesPastTheLayoutSoTheBoardCanBePlayed()
+        {
+            // A pyramid sized to its tiles: only the top one is free.
+            var level = new MahjongLevel { totalTiles = 6, uniqueTiles = 3, map = new[] {
+                new[] { new[] { 1, 0, 1, 0, 1 } }, new[] { new[] { 0, 1, 0, 1, 0 } }, new[] { new[] { 0, 0, 1, 0, 0 } } } };
+            var board = new MahjongBoard(level);
+            Assert.Contains(board.pieces, p => (p.layer, p.indexY, p.indexX) == (0, 2, 6));
+            ClearInGenerationOrder(board);
+        }
+
         // The generator plays the board backwards: taking the pairs in the order they were added must always work.
         static void ClearInGenerationOrder(MahjongBoard board)
         {

@@ -589,8 +589,14 @@ public class JobTests
             Assert.Contains($"[social] score {score} on LEADERBOARD_ID_EASY", finish);
             Assert.Contains($"[social] leaderboards: LEADERBOARD_ID_EASY={score}", s.Send("gui Show Leaderboards"));
         }
-        using (var s = new HostSession(Save()))
+        using (var s = new HostSession(Save("{\"levelStars\":{\"EASY\":[" + string.Join(",", Enumerable.Repeat(3, 100)) + "],\"MEDIUM\":[" + string.Join(",", Enumerable.Repeat(3, 100)) + "]}}")))
+        {
             Assert.Contains("[activity] showLeaderboards()", s.Send("click leaderboards")); // its score report: job 8
+            s.Send("click play");
+            foreach (string item in new[] { "hard", "casino", "fruits", "fruits", "level1" })
+                s.Send("click " + item);
+            Assert.Contains(FinishBoard(s), l => l.StartsWith("[activity] reportGameScore(LEADERBOARD_ID_FRUITS, "));
+        }
     }
 
     [Fact]

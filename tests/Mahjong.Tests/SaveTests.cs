@@ -86,5 +86,21 @@ namespace Mahjong.Tests
             Assert.True(File.Exists(Path.Combine(internalDir, "savegamev2.bin")));
             Assert.False(File.Exists(Path.Combine(externalDir, "savegamev2.bin")));
         }
+
+        [Fact]
+        public void WithoutExternalStorageTheInternalSaveIsRead()
+        {
+            File.WriteAllText(Path.Combine(internalDir, "savegamev2.bin"), SaveWithUnlocked(7));
+            var activity = (JObject)DeviceSettings.Data["activity"];
+            activity["isExternalStorageReadable"] = false;
+            try
+            {
+                Assert.Equal(7, new LocalFilePlayerInfo().getLastUnlockedLevel(MahjongDifficulty.EASY));
+            }
+            finally
+            {
+                activity["isExternalStorageReadable"] = true;
+            }
+        }
     }
 }

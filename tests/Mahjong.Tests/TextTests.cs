@@ -11,10 +11,12 @@ namespace Mahjong.Tests
             dic.parseCVS("game.localization,English,Italiano\n" +
                          "hello,\"Hello, you\",Ciao\n" +
                          "two,line\\none,\"\"\n" +
-                         "quote,\"say \"\"hi\"\"\",x");
+                         "quote,\"say \"\"hi\"\"\",x\n" +
+                         "lead,\",comma first\",y");
 
             Assert.Equal("Hello, you", dic.GetText("English", "hello"));
             Assert.Equal("Ciao", dic.GetText("Italiano", "hello"));
+            Assert.Equal(",comma first", dic.GetText("English", "lead"));
             Assert.Equal("line\none", dic.GetText("English", "two"));
             Assert.Equal("", dic.GetText("Italiano", "two"));
             Assert.Equal("Hello, you", dic.GetText("Klingon", "hello"));
