@@ -6,7 +6,7 @@ public class CallCommentsPage : MonoBehaviour {
     /// This field is static, so the URL is built on the first click and shared by every instance.
     /// Later gameName values are ignored.
     /// </summary>
-    private static string SEND_COMMENT_URL = "http://www.support.example/site/contactus/view";
+    private static string SEND_COMMENT_URL = "https://www.support.example/site/contactus/view";
     public string gameName;
 
     void OnClick() {
@@ -20,8 +20,8 @@ public class CallCommentsPage : MonoBehaviour {
             SEND_COMMENT_URL += "appName=" + gameName + "_" + GetPlatform() + "&";
             SEND_COMMENT_URL += "appVersion=" + new TrackedBundleVersion().current.version + "&";
             SEND_COMMENT_URL += "deviceId=" + SystemInfo.deviceUniqueIdentifier + "&";
-            SEND_COMMENT_URL += "deviceModel=" + SystemInfo.deviceName + "-" + SystemInfo.deviceModel + "&";
-            SEND_COMMENT_URL += "osVersion=" + SystemInfo.operatingSystem + "&";
+            SEND_COMMENT_URL += "deviceModel=" + System.Uri.EscapeDataString(SystemInfo.deviceName + "-" + SystemInfo.deviceModel) + "&";
+            SEND_COMMENT_URL += "osVersion=" + System.Uri.EscapeDataString(SystemInfo.operatingSystem) + "&";
             SEND_COMMENT_URL += "deviceDimensions=" + Screen.width.ToString() + "x" + Screen.height.ToString();
 
 			// The tracker token is read from a static field of the Android application class.
@@ -31,7 +31,7 @@ public class CallCommentsPage : MonoBehaviour {
 			SEND_COMMENT_URL += "&adjustToken=" + token;
 
 			
-			// Only spaces are percent-encoded. All other characters are left as they are.
+			// The device's own texts are escaped above; spaces left elsewhere are percent-encoded here.
 			SEND_COMMENT_URL = SEND_COMMENT_URL.Replace(" ", "%20");
         }
         

@@ -40,7 +40,7 @@ public class InitialRemoteConfigController : MonoBehaviour {
 		if(config != null && config.success) 
 		{
 			if(config.configurationMap.ContainsKey(APP_LAST_VERSION_KEY) 
-				|| config.configurationMap.ContainsKey(APP_MINIMUM_VERSION_KEY))
+				&& config.configurationMap.ContainsKey(APP_MINIMUM_VERSION_KEY))
 			{
 				// Seconds since the Unix epoch, comparable with the stored popup timestamp.
 				long now = (int)(System.DateTime.UtcNow.Subtract(new System.DateTime(1970, 1, 1))).TotalSeconds;
@@ -91,7 +91,7 @@ public class InitialRemoteConfigController : MonoBehaviour {
 			}
 		}
 
-		// Reached when parsing fails, success is false, or neither version key is present.
+		// Reached when parsing fails, success is false, or a version key is missing.
 		GLog.e("RemoteConfig", "Error getting remote config or unexpected configuration map from lanlador:");
 		GLog.e("RemoteConfig", jsonData);
 	}

@@ -20,9 +20,11 @@ public class RateAppController: MonoBehaviourPersistentSingleton<RateAppControll
 	}
 	
 	void Awake(){
+		#if UNITY_ANDROID && !UNITY_EDITOR
         AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		rateBoxEnabled = currentActivity.Call<bool>("canShowRateBox");
+		#endif
 
         if(!rateBoxEnabled){
             GLog.d("RateAppController", "RateBox is DISABLED");

@@ -60,9 +60,8 @@ public class RateAppStandalone
 		if(TimeUtils.Instance.DateLogic(TimeUtils.Instance.GetCurrentTimeInMillis() - RateAppRepository.Instance.LastRemindMeLaterDay , TimeUtils.LogicUnit.LESS_THAN, TimeUtils.DateUnit.HOUR, hoursBetweenPrompt) || RateAppRepository.Instance.neverAskAgain){
 			IS_SHOWING_RATEBOX = false;
 			Debug.Log ("User already denied to rate app today. We will try tomorrow.");
+			// The prompt is still set up below, so it is ready once the denial runs out.
 			this._userDeniedToday = true;
-			return;
-
 		}
 
         string remindMeLater = EasyLocalization.Instance.getText("game.ratebox.asklater");

@@ -26,7 +26,7 @@ public struct UniWebViewMessage
             string text = string.Empty;
             for (int i = 1; i < array.Length; i++)
             {
-                text += array[i];
+                text += (i > 1 ? "://" : string.Empty) + array[i];
             }
             string[] array2 = text.Split(new char[]
             {

@@ -641,8 +641,8 @@ public class JobTests
     {
         using var s = new HostSession(Save());
         s.Send("click info");
-        Assert.Contains("[page] web view http://www.support.example/site/contactus/view?game=MAHJONG&lang=en&appName=MAHJONG_ANDROID_PHONE"
-            + "&appVersion=2.0.12&deviceId=0123456789abcdef&deviceModel=Android%20Phone-Generic%20Android&osVersion=Android%20OS%209%20/%20API-28"
+        Assert.Contains("[page] web view https://www.support.example/site/contactus/view?game=MAHJONG&lang=en&appName=MAHJONG_ANDROID_PHONE"
+            + "&appVersion=2.0.12&deviceId=0123456789abcdef&deviceModel=Android%20Phone-Generic%20Android&osVersion=Android%20OS%209%20%2F%20API-28"
             + "&deviceDimensions=1280x720&adjustToken=abc123", s.Send("click comments"));
         Assert.Contains("[OpenURL] market://search?q=pub:Lanlador.com", s.Send("click moregames"));
         Assert.Contains("[page] Play Store review page", s.Send("click rate"));

@@ -14,7 +14,10 @@ namespace Mahjong.Tests
         public void RatePromptShowsEveryNthEventUntilRemindedOrRefused()
         {
             var rate = RateAppStandalone.Instance;
+            // Set up on a day the player said "remind me later": once the day is over it asks as usual.
+            RateAppRepository.Instance.LastRemindMeLaterDay = TimeUtils.Instance.GetCurrentTimeInMillis();
             rate.init("Mahjong", 1, 0, 24, 3);
+            RateAppRepository.Instance.LastRemindMeLaterDay -= 25L * 3600 * 1000;
             string later = EasyLocalization.Instance.getText("game.ratebox.asklater");
             string never = EasyLocalization.Instance.getText("game.ratebox.neveragain");
 
@@ -67,8 +70,8 @@ namespace Mahjong.Tests
 
         static void RunVersionCheck(string lastVersion, string minimumVersion)
         {
-            string json = "{\"success\":true,\"configurationMap\":{\"app_last_version\":\"" + lastVersion +
-                          "\",\"app_minimum_version\":\"" + minimumVersion + "\"}}";
+            string json = "{\"success\":true,\"configurationMap\":{\"app_last_version\":\"" + lastVersion + "\"" +
+                          (minimumVersion == null ? "" : ",\"app_minimum_version\":\"" + minimumVersion + "\"") + "}}";
             using (var listener = Serve(json))
             {
                 var go = new GameObject("config");
@@ -101,6 +104,24 @@ namespace Mahjong.Tests
             Assert.Contains(Localization.Get("alert.forceupdate.message"), EtceteraAndroid.OpenDialog);
             EtceteraAndroid.Cancel();
             Assert.Contains(Localization.Get("alert.forceupdate.message"), EtceteraAndroid.OpenDialog);
+        }
+
+        [Fact]
+        public void AConfigurationWithOneVersionKeyIsLoggedAsUnexpected()
+        {
+            var log = new System.IO.StringWriter();
+            var stdout = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                RunVersionCheck("2.0.13", null);
+            }
+            finally
+            {
+                Console.SetOut(stdout);
+            }
+            Assert.Contains("unexpected configuration map", log.ToString());
+            Assert.DoesNotContain("[exception]", log.ToString());
         }
     }
 }

@@ -46,6 +46,7 @@ namespace Mahjong.Tests
             Assert.Equal("2", message.args["a"]);
             Assert.Equal("hello world", message.args["b"]);
             Assert.False(message.args.ContainsKey("c"));
+            Assert.Equal("https://example.com/a", new UniWebViewMessage("uniwebview://open?url=https://example.com/a").args["url"]);
 
             var bad = new UniWebViewMessage("no scheme here");
             Assert.Null(bad.scheme);
