@@ -21,4 +21,9 @@ public class AutoTheme : ToggleButton {
         base.OnClick();
         PlayerInfo.autoThemeOn = !PlayerInfo.autoThemeOn;
     }
+
+    void OnDestroy()
+    {
+        EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_AUTOTHEME, OnChangeAutoTheme);
+    }
 }

@@ -103,4 +103,10 @@ public class BackgroundController : MonoBehaviour
         EventDispatcher.Instance.addEventListener("startGame", OnStartGame);
 	}
 
+    void OnDestroy()
+    {
+        EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_BACKGROUND, OnChangeBackground);
+        EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_THEME, OnChangeTheme);
+        EventDispatcher.Instance.removeEventListener("startGame", OnStartGame);
+    }
 }

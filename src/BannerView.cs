@@ -86,4 +86,9 @@ public class BannerView : MonoBehaviourPersistentSingleton<BannerView>
             gameObject.SetActive(false);
         }
     }
+
+	void OnDestroy()
+	{
+		Renvarix.Android.SmartAds.OnBannerAvailable -= onBannerAvailable;
+	}
 }

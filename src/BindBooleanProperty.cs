@@ -40,4 +40,8 @@ public class BindBooleanProperty : ToggleButton {
 		BindProperty.Set(!old);
 	}
 
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(EventType.nameEvent.ToString(), OnChange);
+	}
 }

@@ -27,4 +27,8 @@ public class ComboLabel : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("comboMultiplierChanged", OnChange);
+	}
 }

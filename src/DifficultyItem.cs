@@ -140,4 +140,9 @@ public class DifficultyItem : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFinished);
+		EventDispatcher.Instance.removeEventListener(UIEvent.NEXT_DIFFICULTY, OnNextDifficulty);
+	}
 }

@@ -17,4 +17,9 @@ public class DifficultyLabel : MonoBehaviour {
 	{
 		gameObject.GetComponent<UISprite>().spriteName = Mahjong.GameModels.MatchConfig.difficulty.OptionSpriteName();
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+	}
 }

@@ -16,4 +16,9 @@ public class DifficultyTitle : MonoBehaviour {
 	{
 		gameObject.GetComponent<UISprite>().spriteName = Mahjong.GameModels.MatchConfig.difficulty.TitleSpriteName();
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_DIFFICULTY, OnChange);
+	}
 }

@@ -79,7 +79,7 @@ public class DotScrollBar : MonoBehaviour {
 	{
 		// Returns -1 for objects that are not level pages, which keeps the current dot.
 		int index = levelItemView.getLevelPageIndex(centeredObject);
-		if(currentIndex < dots.Count)
+		if(index > -1 && currentIndex < dots.Count)
 		{
 			dots[currentIndex].activated	= false;
 		}

@@ -43,6 +43,8 @@ public class EndGameContainer : MonoBehaviour {
 		}
 
 		currentStar = 0;
+		// Stars still pending from an earlier Show would run past the lists.
+		CancelInvoke("CreateStar");
 
 		for(int i= 0; i < totalStars; i++)
 		{

@@ -532,4 +532,15 @@ public class GameBoardViewController : MonoBehaviour
 			width = (maxJ - minJ) * (BoardConfig.tileWidth / 2f - 10) + BoardConfig.tileWidth + layerMaxJ*12,
 			height = (maxI - minI) * (BoardConfig.tileHeight / 2f - 10) + BoardConfig.tileHeight + layerMaxI*12}; 
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("gameStarted", OnGameRunning);
+		EventDispatcher.Instance.removeEventListener("gameResume", OnGameRunning);
+		EventDispatcher.Instance.removeEventListener("gamePause", OnGameStopped);
+		EventDispatcher.Instance.removeEventListener("quitGame", OnGameStopped);
+		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameStopped);
+		EventDispatcher.Instance.removeEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnGameStopped);
+		EventDispatcher.Instance.removeEventListener(UIEvent.HIDE_ZOOM_TUTORIAL_POPUP, OnGameRunning);
+	}
 }

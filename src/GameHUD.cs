@@ -109,4 +109,9 @@ public class GameHUD : MonoBehaviour
 		
 		GLog.d(TAG, "(after) BANNER x:" + bannerMetrics.x + " y:" + bannerMetrics.y + " w:" + bannerMetrics.width + " h:" + bannerMetrics.height);
 	}
+
+	void OnDestroy()
+	{
+		SmartAds.OnBannerAvailable -= onBannerAvailable;
+	}
 }

@@ -404,6 +404,9 @@ public class GameViewController : MonoBehaviour
 		}
 		_tiles.Clear();
 		_tileMap.Clear();
+		// A hint still showing goes with its tiles, so the next match can hint again.
+		CancelInvoke("hideHint");
+		_currentHint = null;
 
 		_gameBoardViewController.reset();
 	}
@@ -658,5 +661,22 @@ public class GameViewController : MonoBehaviour
 		// The pair is matched directly without touching the selection, so any earlier pick is
 		// cleared first.
 		GameModels.MahjongGame.matchPieces(hintPieces[0].id, hintPieces[1].id);
+	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("startGame", OnGameStart);
+		EventDispatcher.Instance.removeEventListener("gameStarted", OnGameStarted);
+		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFinished);
+		EventDispatcher.Instance.removeEventListener("RESTART_GAME", OnRestartGame);
+		EventDispatcher.Instance.removeEventListener("availableMoves", OnAvailableMoves);
+		EventDispatcher.Instance.removeEventListener("shuffle", OnShuffle);
+		EventDispatcher.Instance.removeEventListener("pairRemoved", OnPairRemoved);
+		EventDispatcher.Instance.removeEventListener("quitGame", OnQuitGame);
+		EventDispatcher.Instance.removeEventListener("changeHighlightTiles", OnChangeHighlight);
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_TILE, OnChangeTile);
+		EventDispatcher.Instance.removeEventListener("gamePause", OnGamePause);
+		EventDispatcher.Instance.removeEventListener("gameResume", OnGameResume);
+		EventDispatcher.Instance.removeEventListener("tileClick", OnTileClicked);
 	}
 }

@@ -31,4 +31,10 @@ public class HighlightToggle : ToggleButton {
 		EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_HIGHLIGHT);
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_HIGHLIGHT, OnChangeProperty);
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_HIGHLIGHT, OnChangeProperty);
+		EventDispatcher.Instance.removeEventListener("gameStarted", OnChangeProperty);
+	}
 }

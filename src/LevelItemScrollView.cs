@@ -205,4 +205,10 @@ public class LevelItemScrollView : MonoBehaviour
 		GLog.d(TAG, "containerIndex: " + containerIndex);
 		return getLevelPageByIndex(containerIndex);
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_DIFFICULTY, OnChangeDifficulty);
+		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFinished);
+	}
 }

@@ -11,4 +11,9 @@ public class LevelLabel : MonoBehaviour {
 	{
 		gameObject.GetComponent<UILabel>().text = Mahjong.GameModels.MatchConfig.level.ToString();
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+	}
 }

@@ -21,4 +21,11 @@ public class LevelStar : MonoBehaviour {
 		int totalStar = levelCount * 3;
 		gameObject.GetComponent<UILabel>().text = currentStar.ToString() + " / " + totalStar.ToString();
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_DIFFICULTY, OnChange);
+		EventDispatcher.Instance.removeEventListener("gameFinished", OnChange);
+	}
 }

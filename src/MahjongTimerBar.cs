@@ -68,7 +68,14 @@ public class MahjongTimerBar : MonoBehaviour {
 	
 	private void OnUnfreeze(BaseEvent evt)
 	{
+		CancelInvoke("SetVisibleFrozenBar");
 		SetInvisibleFrozenBar();
 		NGUITools.SetActive(FrozenAnimation.gameObject, false);
+	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("freezeTime", OnFreeze);
+		EventDispatcher.Instance.removeEventListener("unfreezeTime", OnUnfreeze);
 	}
 }

@@ -479,8 +479,9 @@ public class MainScene : BaseScene {
         else
         {
             // Subscribed for one answer only; the handler unsubscribes whichever button is
-            // pressed.
+            // pressed, and OnAlertCancelled when the dialog is dismissed.
             EtceteraAndroidManager.alertButtonClickedEvent += GotoLevelFromAlert;
+            EtceteraAndroidManager.alertCancelledEvent += OnAlertCancelled;
             EtceteraAndroid.showAlert(EasyLocalization.Instance.getText("alert.title"), EasyLocalization.Instance.getText("alert.leavegame"), EasyLocalization.Instance.getText("alert.yes"), EasyLocalization.Instance.getText("alert.no"));
         }
     }
@@ -501,6 +502,7 @@ public class MainScene : BaseScene {
 			smartAds.ShowEndMatch();
         }
         EtceteraAndroidManager.alertButtonClickedEvent -= GotoLevelFromAlert;
+        EtceteraAndroidManager.alertCancelledEvent -= OnAlertCancelled;
     }
 
     public void RestartGameFromPause()
@@ -512,6 +514,7 @@ public class MainScene : BaseScene {
         else
         {
             EtceteraAndroidManager.alertButtonClickedEvent += RestartGameFromAlert;
+            EtceteraAndroidManager.alertCancelledEvent += OnAlertCancelled;
             EtceteraAndroid.showAlert(EasyLocalization.Instance.getText("alert.title"), EasyLocalization.Instance.getText("alert.restartgame"), EasyLocalization.Instance.getText("alert.yes"), EasyLocalization.Instance.getText("alert.no"));
         }
     }
@@ -524,6 +527,7 @@ public class MainScene : BaseScene {
             MoveContents(game, DirectionScene.LEFT, pause, DirectionScene.RIGHT);
         }
         EtceteraAndroidManager.alertButtonClickedEvent -= RestartGameFromAlert;
+        EtceteraAndroidManager.alertCancelledEvent -= OnAlertCancelled;
         // Logged on every dialog answer, including no.
         AnalyticsController.googleAnalytics.LogEvent("Game", "Restart", GameModels.MatchConfig.difficulty + " - " + GameModels.MatchConfig.level, 0);
     }
@@ -537,6 +541,7 @@ public class MainScene : BaseScene {
         else
         {
             EtceteraAndroidManager.alertButtonClickedEvent += OnGoHomeFromPauseAlertPress;
+            EtceteraAndroidManager.alertCancelledEvent += OnAlertCancelled;
             EtceteraAndroid.showAlert(EasyLocalization.Instance.getText("alert.title"), EasyLocalization.Instance.getText("alert.leavegame"), EasyLocalization.Instance.getText("alert.yes"), EasyLocalization.Instance.getText("alert.no"));
         }
     }
@@ -553,11 +558,13 @@ public class MainScene : BaseScene {
 			smartAds.ShowEndMatch();
         }
         EtceteraAndroidManager.alertButtonClickedEvent -= OnGoHomeFromPauseAlertPress;
+        EtceteraAndroidManager.alertCancelledEvent -= OnAlertCancelled;
     }
 
     public void QuitGame()
     {
         EtceteraAndroidManager.alertButtonClickedEvent += QuitGameFromAlert;
+        EtceteraAndroidManager.alertCancelledEvent += OnAlertCancelled;
         EtceteraAndroid.showAlert(EasyLocalization.Instance.getText("alert.title"), EasyLocalization.Instance.getText("alert.leavegame"), EasyLocalization.Instance.getText("alert.yes"), EasyLocalization.Instance.getText("alert.no"));
     }
 
@@ -565,10 +572,21 @@ public class MainScene : BaseScene {
     {
         // Unsubscribed first, so a second alert does not call this handler again.
         EtceteraAndroidManager.alertButtonClickedEvent -= QuitGameFromAlert;
+        EtceteraAndroidManager.alertCancelledEvent -= OnAlertCancelled;
         if (alertResponse.Equals(EasyLocalization.Instance.getText("alert.yes")))
         {
             Application.Quit();
         }
+    }
+
+    // A dismissed dialog answers no button, so its handler is dropped here.
+    void OnAlertCancelled()
+    {
+        EtceteraAndroidManager.alertCancelledEvent -= OnAlertCancelled;
+        EtceteraAndroidManager.alertButtonClickedEvent -= GotoLevelFromAlert;
+        EtceteraAndroidManager.alertButtonClickedEvent -= RestartGameFromAlert;
+        EtceteraAndroidManager.alertButtonClickedEvent -= OnGoHomeFromPauseAlertPress;
+        EtceteraAndroidManager.alertButtonClickedEvent -= QuitGameFromAlert;
     }
 
     void OnShowZoomTutorial(BaseEvent evt)
@@ -634,5 +652,14 @@ public class MainScene : BaseScene {
         {
             QuitGame();
         }
+    }
+
+    void OnDestroy()
+    {
+        Renvarix.Android.SmartAds.OnInitCompleted -= OnInitComplete;
+        Renvarix.Android.SmartAds.OnBannerAvailable -= OnBannerAvailable;
+        EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFineshed);
+        EventDispatcher.Instance.removeEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnShowZoomTutorial);
+        EventDispatcher.Instance.removeEventListener("noAvailableMoves", OnShowShufflePopup);
     }
 }

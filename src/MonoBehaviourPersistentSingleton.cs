@@ -28,8 +28,9 @@ public class MonoBehaviourPersistentSingleton<T> : MonoBehaviour where T : MonoB
     /// </summary>
     protected virtual void Awake() {
         if (_instance == null) {
-            var instance = Instance;
-        } else {
+            _instance = this as T;
+            DontDestroyOnLoad(gameObject);
+        } else if (_instance != this) {
             DestroyImmediate(gameObject);
         }
     }

@@ -34,4 +34,9 @@ public class MusicToggle : ToggleButton {
 		//Reativa o ouvinte de evento
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_MUSIC, OnChangeProperty);
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_MUSIC, OnChangeProperty);
+	}
 }

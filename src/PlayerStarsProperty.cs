@@ -19,4 +19,9 @@ public class PlayerStarsProperty : MonoBehaviour {
 
 		gameObject.GetComponent<UILabel>().text = FormatNumbers.IntToString(mInt);
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("gameFinished", OnChange);
+	}
 }

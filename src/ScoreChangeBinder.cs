@@ -19,4 +19,10 @@ public class ScoreChangeBinder : MonoBehaviour {
 		mInt = MahjongGame.points;
 		gameObject.GetComponent<UILabel>().text = FormatNumbers.IntToString(mInt);
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener("scoreChange", OnChange);
+		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+	}
 }

@@ -33,4 +33,9 @@ public class SoundToggle : ToggleButton {
 		//Reativa o ouvinte de evento
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_SOUND, OnChangeProperty);
 	}	
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_SOUND, OnChangeProperty);
+	}
 }

@@ -47,4 +47,9 @@ public class ThemeContainer : OptionContainer {
 		Mahjong.GameModels.PlayerInfo.autoThemeOn = false;
 		EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_AUTOTHEME);
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_THEME, ChangeTheme);
+	}
 }

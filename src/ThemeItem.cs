@@ -29,4 +29,9 @@ public class ThemeItem : MonoBehaviour {
 		// Theme is set last, after the sprites, so container lookups by theme find this item.
 		this.Theme = theme;
 	}
+
+	void OnDestroy()
+	{
+		Renvarix.EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_DIFFICULTY, OnChangeDifficulty);
+	}
 }

@@ -30,4 +30,9 @@ public class TileItem : MonoBehaviour {
 			this.Tile = tile;
 		}
 	}
+
+	void OnDestroy()
+	{
+		Renvarix.EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_DIFFICULTY, OnChangeDifficulty);
+	}
 }

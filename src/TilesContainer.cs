@@ -42,4 +42,9 @@ public class TilesContainer : OptionContainer {
 		EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_TILE);
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_TILE, ChangeTile);		
 	}
+
+	void OnDestroy()
+	{
+		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_TILE, ChangeTile);
+	}
 }

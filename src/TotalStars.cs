@@ -13,4 +13,9 @@ public class TotalStars : MonoBehaviour {
 		// Shows getTotalScore, not the star count, for this label.
 		gameObject.GetComponent<UILabel>().text = Mahjong.GameModels.PlayerInfo.getTotalScore().ToString();
 	}
+
+	void OnDestroy()
+	{
+		Renvarix.EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_TOTAL_STARS, OnChange);
+	}
 }

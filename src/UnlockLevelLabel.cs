@@ -18,4 +18,11 @@ public class UnlockLevelLabel : MonoBehaviour
 				int unLockLevel = PlayerInfo.getLastUnlockedLevel (MatchConfig.difficulty);
 				gameObject.GetComponent<UILabel> ().text = unLockLevel.ToString () + " / " + maxLevels.ToString ();
 		}
+
+		void OnDestroy()
+		{
+			EventDispatcher.Instance.removeEventListener ("gameStarted", OnChange);
+			EventDispatcher.Instance.removeEventListener (UIEvent.CHANGE_DIFFICULTY, OnChange);
+			EventDispatcher.Instance.removeEventListener ("gameFinished", OnChange);
+		}
 }

@@ -407,7 +407,10 @@ public class JobTests
             s.Send("click pause");
             Assert.Contains("[dialog] alert \"Mahjong\" \"Do you really want to restart this level?\" buttons: Yes | No", s.Send("click restart"));
             Assert.Equal("Pause", ScreenAfter(s, "answer No"));
-            RestartFromPause(s);
+            Assert.Contains(leave, s.Send("click levels"));
+            Assert.Equal("Pause", ScreenAfter(s, "cancel"));
+            s.Send("click restart");
+            Assert.DoesNotContain("[analytics] screen EASY - Level", s.Send("answer Yes")); // the dismissed dialog's answer is gone
             var restarted = Show(s);
             Assert.Equal(("Game", "0", 8), (Screens(restarted), Label(restarted, "Game/Score"), Tiles(restarted).Count));
             s.Send("click pause");

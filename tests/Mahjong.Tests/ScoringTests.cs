@@ -15,6 +15,27 @@ namespace Mahjong.Tests
         }
 
         [Fact]
+        public void LabelsThatAreGoneNoLongerListen()
+        {
+            var labels = new GameObject("labels");
+            labels.AddComponent<UILabel>();
+            labels.AddComponent<ComboLabel>();
+            labels.AddComponent<ScoreChangeBinder>();
+            labels.AddComponent<TotalStars>();
+            labels.AddComponent<UnlockLevelLabel>();
+            EngineLoop.Frame();
+            EventDispatcher.Instance.dispatchEvent(new BaseEvent("comboMultiplierChanged", 3));
+            Assert.Equal("x3", labels.GetComponent<UILabel>().text);
+
+            UnityEngine.Object.Destroy(labels);
+            EngineLoop.Frame();
+            EventDispatcher.Instance.dispatchEvent(new BaseEvent("comboMultiplierChanged", 2));
+            EventDispatcher.Instance.dispatchEvent("scoreChange");
+            EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_TOTAL_STARS);
+            EventDispatcher.Instance.dispatchEvent(UIEvent.CHANGE_DIFFICULTY);
+        }
+
+        [Fact]
         public void MatchUndoAndHintMoveTheScoreAndClampItAtZero()
         {
             var game = GameModels.MahjongGame;
