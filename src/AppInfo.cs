@@ -22,7 +22,7 @@ public class AppInfo
 
         // If any call in this constructor throws, the type fails to initialize. Every later use of
         // AppInfo then throws TypeInitializationException.
-        Assembly assembly = Assembly.Load("Assembly-CSharp");
+        Assembly.Load("Assembly-CSharp");
 
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");   
@@ -33,10 +33,9 @@ public class AppInfo
         _version = currentActivity.Call<string>("getBundleVersion");
         
         // The platform flags are fixed: Android is true and all iOS flags are false.
-        bool tempValue = false;
-        _isIpad = tempValue;
-        _isIphone = tempValue;
-        _isIOS = tempValue;
+        _isIpad = false;
+        _isIphone = false;
+        _isIOS = false;
         _isAndroid = true;
     }
 

@@ -34,7 +34,7 @@ public class BannerView : MonoBehaviourPersistentSingleton<BannerView>
             return;
         }
         
-        GLog.d(TAG, "Screen size: " + Screen.width + "" + " x " + Screen.height);
+        GLog.d(TAG, "Screen size: " + Screen.width + " x " + Screen.height);
         GLog.d(TAG, "Viewport size: " + GameRoot.ScreenWidth + " x " + GameRoot.ScreenHeight);        
 		GLog.d(TAG, "BANNER x:"+bannerMetrics.x+" y:"+bannerMetrics.y+" w:"+bannerMetrics.width+" h:"+bannerMetrics.height);
         

@@ -40,10 +40,6 @@ public class CallCommentsPage : MonoBehaviour {
     }
 
     private string GetPlatform() {
-        string platform = string.Empty;
-
-        platform = "ANDROID_PHONE";
-
-        return platform;
+        return "ANDROID_PHONE";
     }
 }

@@ -61,9 +61,7 @@ public class EasyLocalizationDic : ScriptableObject {
 
         // A missing key gives keyIndex -1, which makes the result negative, so Contains is false
         // and GetText returns the marker.
-        int index = (keyIndex * this.languages.Count) + languageIndex;
-
-        return index;
+        return (keyIndex * this.languages.Count) + languageIndex;
     }
 
 
@@ -71,7 +69,7 @@ public class EasyLocalizationDic : ScriptableObject {
         if (language == null)
             return false;
 
-        return (this.languages.IndexOf (language) == -1) ? false : true;
+        return this.languages.IndexOf (language) != -1;
     }
 
     public bool Contains(string language, string key) {
@@ -89,9 +87,7 @@ public class EasyLocalizationDic : ScriptableObject {
         if (index < 0 || index >= this.values.Count)
             return "!-" + key + "-!";
 
-        string value = this.values [ index ];
-
-        return value;
+        return this.values [ index ];
     }
 
     /// <summary>

@@ -184,11 +184,6 @@ public class GameBoardViewController : MonoBehaviour
 				Vector3 worldPoint = UICamera.currentCamera.ScreenToWorldPoint(midPoint);
 				
 				
-				Vector3 tl = UICamera.currentCamera.ScreenToWorldPoint(Input.GetTouch(0).position);
-				tl = transform.InverseTransformPoint(tl);
-				Vector3 br = UICamera.currentCamera.ScreenToWorldPoint(Input.GetTouch(1).position);
-				br = transform.InverseTransformPoint(br);
-				
 				//DIST BETWEEN FINGERS
 				Vector2 touchzero = Input.GetTouch(0).position - Input.GetTouch(1).position;
 				Vector2 touchzero_prevpos = (Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition) - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
@@ -527,10 +522,10 @@ public class GameBoardViewController : MonoBehaviour
 			}
 		}
 		return new Rect(){
-			x = minJ * (BoardConfig.tileWidth / 2f - 10) - layerMaxJ*12 - BoardConfig.tileWidth/2,
-			y = -(minI * (BoardConfig.tileHeight / 2f - 10) - layerMaxI*12 - BoardConfig.tileHeight/2),
-			width = (maxJ - minJ) * (BoardConfig.tileWidth / 2f - 10) + BoardConfig.tileWidth + layerMaxJ*12,
-			height = (maxI - minI) * (BoardConfig.tileHeight / 2f - 10) + BoardConfig.tileHeight + layerMaxI*12}; 
+			x = minJ * (BoardConfig.tileWidth / 2f + BoardConfig.piecesDistanceX) - layerMaxJ*BoardConfig.piecesOffsetX - BoardConfig.tileWidth/2,
+			y = -(minI * (BoardConfig.tileHeight / 2f + BoardConfig.piecesDistanceY) - layerMaxI*BoardConfig.piecesOffsetY - BoardConfig.tileHeight/2),
+			width = (maxJ - minJ) * (BoardConfig.tileWidth / 2f + BoardConfig.piecesDistanceX) + BoardConfig.tileWidth + layerMaxJ*BoardConfig.piecesOffsetX,
+			height = (maxI - minI) * (BoardConfig.tileHeight / 2f + BoardConfig.piecesDistanceY) + BoardConfig.tileHeight + layerMaxI*BoardConfig.piecesOffsetY}; 
 	}
 
 	void OnDestroy()

@@ -349,8 +349,8 @@ public class GameViewController : MonoBehaviour
 						// Neighbouring tiles overlap by 10 units at each edge. For a tile 80 wide,
 						// columns step 30 units apart, and each layer shifts 12 units left and 12
 						// up to show its stack height.
-						tileView.x = j * (tileView.width * 0.5f - 10f) - l * 12f;
-						tileView.y = -(i * (tileView.height * 0.5f - 10f) - l * 12f);
+						tileView.x = j * (tileView.width * 0.5f + BoardConfig.piecesDistanceX) - l * BoardConfig.piecesOffsetX;
+						tileView.y = -(i * (tileView.height * 0.5f + BoardConfig.piecesDistanceY) - l * BoardConfig.piecesOffsetY);
 
 						// Tile size is recorded once, from the first tile built, and used
 						// afterwards for the removal animation.
@@ -466,7 +466,7 @@ public class GameViewController : MonoBehaviour
 
 		// The delegate is declared before it is assigned so it can remove itself from the list.
 		// Both clones are destroyed when the second rotation tween finishes.
-		EventDelegate.Callback delegateRemove = default(EventDelegate.Callback);
+		EventDelegate.Callback delegateRemove = null;
 		delegateRemove = delegate() {
 			EventDelegate.Remove(rot.onFinished, delegateRemove);
 			firstTileClone.destroy();

@@ -93,6 +93,6 @@ public class LevelItem : MonoBehaviour
 	{
 		stars = NGUITools.RandomRange(0, 3);
 		level = NGUITools.RandomRange(1, 3);
-		locked = NGUITools.RandomRange(1, 10) == 1 ? true : false; //10%
+		locked = NGUITools.RandomRange(1, 10) == 1; //10%
 	}
 }

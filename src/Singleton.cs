@@ -14,20 +14,7 @@ public class Singleton<T> where T: new()
 			// Not thread-safe: two threads reaching this check together can each create a separate
 			// instance.
 			if (Singleton<T>._instance == null) {
-				var temp = default(T);
-				T tempInstance;
-				// For value types default(T) is non-null, so they keep the default value and the
-				// constructor is never called.
-				if (temp != null)
-				{
-					tempInstance = default(T);
-				}
-				else
-				{
-					tempInstance = (T)Activator.CreateInstance(typeof(T));
-				}
-				
-				Singleton<T>._instance = tempInstance;
+				Singleton<T>._instance = new T();
 			}
 			
 			return Singleton<T>._instance;

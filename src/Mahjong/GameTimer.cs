@@ -9,15 +9,15 @@ namespace Mahjong
 	
 	public GameTimer ()
 	{
-		EventDispatcher.Instance.addEventListener("freezeTime", new EventHandler(OnFreeze));
-		EventDispatcher.Instance.addEventListener("unfreezeTime", new EventHandler(OnUnfreeze));
-		EventDispatcher.Instance.addEventListener("gamePause", new EventHandler(OnPauseGame));
-		EventDispatcher.Instance.addEventListener("availableMoves", new EventHandler(OnAvailableMoves));
-		EventDispatcher.Instance.addEventListener("noAvailableMoves", new EventHandler(OnNoAvailableMoves));
-		EventDispatcher.Instance.addEventListener("gameResume", new EventHandler(OnResumeGame));
-		EventDispatcher.Instance.addEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, new EventHandler(OnPauseGame));
-		EventDispatcher.Instance.addEventListener(UIEvent.HIDE_ZOOM_TUTORIAL_POPUP, new EventHandler(OnResumeGame));
-		EventDispatcher.Instance.addEventListener("changeHighlightTiles", new EventHandler(OnChangeHighlight));
+		EventDispatcher.Instance.addEventListener("freezeTime", OnFreeze);
+		EventDispatcher.Instance.addEventListener("unfreezeTime", OnUnfreeze);
+		EventDispatcher.Instance.addEventListener("gamePause", OnPauseGame);
+		EventDispatcher.Instance.addEventListener("availableMoves", OnAvailableMoves);
+		EventDispatcher.Instance.addEventListener("noAvailableMoves", OnNoAvailableMoves);
+		EventDispatcher.Instance.addEventListener("gameResume", OnResumeGame);
+		EventDispatcher.Instance.addEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnPauseGame);
+		EventDispatcher.Instance.addEventListener(UIEvent.HIDE_ZOOM_TUTORIAL_POPUP, OnResumeGame);
+		EventDispatcher.Instance.addEventListener("changeHighlightTiles", OnChangeHighlight);
 	}
 	
     private static string TAG = "GameTimer";
@@ -134,16 +134,15 @@ namespace Mahjong
         {
             // Clamps to 0..1; the change event fires only for positive values, never on reaching
             // 0.
-            float val = value;
-            if (val > 0)
+            if (value > 0)
             {
-                if (val >= 1)
+                if (value >= 1)
                 {
                     _current = 1;
                 }
                 else
                 {
-                    _current = val;
+                    _current = value;
                 }
 				EventDispatcher.Instance.dispatchEvent(new BaseEvent("timerBarChange"));
 			}

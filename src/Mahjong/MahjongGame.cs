@@ -312,7 +312,7 @@ namespace Mahjong
 			
 			for(int j = 0; j < pieces.Count; j++){
 				if(pieces[j] != null && pieces[j].id == tileSelectedId){
-					tileSelecionado = pieces[j] as MahjongPiece;
+					tileSelecionado = pieces[j];
 				}
 			}
 			

@@ -56,7 +56,7 @@ namespace Mahjong
 			{
 				_layer = value;
 				// Higher layers get more negative z. For example, layer 3 gives z = -0.3.
-				_z = -(float)_layer * 0.1f;
+				_z = -_layer * 0.1f;
 				Vector3 localPosition = _gameObject.transform.localPosition;
 				localPosition.z = _z;
 				_gameObject.transform.localPosition = localPosition;
@@ -74,7 +74,7 @@ namespace Mahjong
 				// This holds while depths stay in 1..199.
 				_faceRenderer.sortingOrder = _depth + 300 + layer * 500;
 				_shadowRenderer.sortingOrder = _depth + layer * 500;
-				_z = -(float)_layer * 0.1f;
+				_z = -_layer * 0.1f;
 				Vector3 localPosition = _gameObject.transform.localPosition;
 				localPosition.z = _z;
 				_gameObject.transform.localPosition = localPosition;
@@ -189,11 +189,11 @@ namespace Mahjong
 		public void load()
 		{
 			_gameObject = new GameObject(_textureName);
-			_gameObject.layer = 9;
+			_gameObject.layer = GameRoot.LAYER;
 			_gameObject.transform.parent = _parent.transform;
 			_gameObject.transform.localScale = Vector3.one;
 			_shadow = new GameObject();
-			_shadow.layer = 9;
+			_shadow.layer = GameRoot.LAYER;
 			_shadow.transform.parent = _gameObject.transform;
 			_shadow.transform.localScale = Vector3.one;
 			_shadowRenderer = _shadow.AddComponent<SpriteRenderer>();
@@ -202,7 +202,7 @@ namespace Mahjong
 			// The layer setter only moves z and does not re-sort, so set depth after layer.
 			_shadowRenderer.sortingOrder = _depth + layer * 500;
 			_face = new GameObject();
-			_face.layer = 9;
+			_face.layer = GameRoot.LAYER;
 			_face.transform.parent = _gameObject.transform;
 			_face.transform.localScale = Vector3.one;
 			_faceRenderer = _face.AddComponent<SpriteRenderer>();
@@ -323,14 +323,13 @@ namespace Mahjong
 		/// </summary>
 		private void doShake()
 		{
-			float num = Random.Range(-5f, 5f);
+			float angle = Random.Range(-5f, 5f);
 			if (_shakeCount < 20)
 			{
 				TweenRotation tweenRotation = TweenRotation.Begin(_gameObject, 0.05f, Quaternion.identity);
-				tweenRotation.to = new Vector3(0f, 0f, num);
+				tweenRotation.to = new Vector3(0f, 0f, angle);
 				tweenRotation.from = Vector3.zero;
-				EventDelegate.Callback callback = doShake;
-				tweenRotation.AddOnFinished(callback);
+				tweenRotation.AddOnFinished(doShake);
 				_shakeCount++;
 			}
 			else
