@@ -96,26 +96,26 @@ public class EasyLocalizationDic : ScriptableObject {
     /// </summary>
     private string[] ParseCsvRow(string r)
     {
-        string[] temp = r.Split(',');
+        string[] cells = r.Split(',');
         List<string> row = new List<string>();
         bool quoted = false;
-        string yea = string.Empty;
+        string quotedCell = string.Empty;
 
-        foreach (string s in temp)
+        foreach (string s in cells)
         {
             if (quoted)
             {
                 if (s.EndsWith("\""))
                 {
-                    string removedbraces = s.Substring(0, s.Length - 1);
-                    yea += "," + removedbraces;
-                    row.Add(yea);
-                    yea = string.Empty;
+                    string withoutQuote = s.Substring(0, s.Length - 1);
+                    quotedCell += "," + withoutQuote;
+                    row.Add(quotedCell);
+                    quotedCell = string.Empty;
                     quoted = false;
                 }
                 else
                 {
-                    yea += "," + s;
+                    quotedCell += "," + s;
                 }
 
                 continue;
@@ -125,7 +125,7 @@ public class EasyLocalizationDic : ScriptableObject {
             {
                 if(s.EndsWith("\"\"") && !s.EndsWith("\"\"\"") && s != "\"\""){
                     quoted = true;
-                    yea = s;
+                    quotedCell = s;
                 }else{
                     // A fully quoted cell loses its outer quotes, so "" becomes an empty string.
                     row.Add(s.Substring(1, s.Length - 2));
@@ -136,7 +136,7 @@ public class EasyLocalizationDic : ScriptableObject {
             if (s.StartsWith("\"") && (!s.EndsWith("\"") || s == "\""))
             {
                 quoted = true;
-                yea += s.Substring(1);
+                quotedCell += s.Substring(1);
                 continue;
             }
 

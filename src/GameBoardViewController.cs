@@ -185,10 +185,10 @@ public class GameBoardViewController : MonoBehaviour
 				
 				
 				//DIST BETWEEN FINGERS
-				Vector2 touchzero = Input.GetTouch(0).position - Input.GetTouch(1).position;
-				Vector2 touchzero_prevpos = (Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition) - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
-				float prevTouchDeltaMag = touchzero_prevpos.magnitude;
-				float touchDeltaMag = touchzero.magnitude;
+				Vector2 fingerDelta = Input.GetTouch(0).position - Input.GetTouch(1).position;
+				Vector2 prevFingerDelta = (Input.GetTouch(0).position - Input.GetTouch(0).deltaPosition) - (Input.GetTouch(1).position - Input.GetTouch(1).deltaPosition);
+				float prevTouchDeltaMag = prevFingerDelta.magnitude;
+				float touchDeltaMag = fingerDelta.magnitude;
 				float deltaMagDiff = touchDeltaMag - prevTouchDeltaMag;
 				
 				// A 1 px change in finger distance gives 1% scale. For example, fingers 20 px
@@ -478,21 +478,21 @@ public class GameBoardViewController : MonoBehaviour
 		for (int k = 0; k < levelMap.Length; k++)
 		{
 			//the current position
-			MahjongPiece[][] _tilesMapAtLevel = levelMap[k];
+			MahjongPiece[][] layerMap = levelMap[k];
 			
-			if(_tilesMapAtLevel == null){
+			if(layerMap == null){
 				continue;
 			}
 			
-			for (int i = 0; i < _tilesMapAtLevel.Length; i++) 
+			for (int i = 0; i < layerMap.Length; i++) 
 			{
-				if(_tilesMapAtLevel[i] == null){
+				if(layerMap[i] == null){
 					continue;
 				}
 				
-				for (int j = 0; j < _tilesMapAtLevel[i].Length; j++)
+				for (int j = 0; j < layerMap[i].Length; j++)
 				{
-					MahjongPiece piece = _tilesMapAtLevel[i][j];
+					MahjongPiece piece = layerMap[i][j];
 					if(piece != null)
 					{
 						// The layer of the top-left-most piece is tracked because higher layers

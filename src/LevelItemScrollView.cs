@@ -53,28 +53,28 @@ public class LevelItemScrollView : MonoBehaviour
 		
 		// Integer division gives the page and the remainder gives the slot, e.g. level 17 is page
 		// 1, slot 1. This assumes the children are the pages in order.
-		int temp = Mathf.CeilToInt((level-1)/LevelItemContainer.MAX_ITENS);
-		int temp2 = (level - 1) % LevelItemContainer.MAX_ITENS;
+		int pageIndex = Mathf.CeilToInt((level-1)/LevelItemContainer.MAX_ITENS);
+		int slotIndex = (level - 1) % LevelItemContainer.MAX_ITENS;
 		
-		GameObject complete = transform.GetChild(temp).gameObject;
-		GameObject childComplete = complete.transform.GetChild(temp2).gameObject;
+		GameObject page = transform.GetChild(pageIndex).gameObject;
+		GameObject slot = page.transform.GetChild(slotIndex).gameObject;
 		
-		LevelItem itemComplete = childComplete.GetComponent<LevelItem>();
-		itemComplete.setStars(stars);
+		LevelItem item = slot.GetComponent<LevelItem>();
+		item.setStars(stars);
 		
 		int lastUnlocked = PlayerInfo.getLastUnlockedLevel(difficulty);
 		
 		// Unlocks every level from the finished one up to the last unlocked one.
 		for(int i = lastUnlocked, j = level; j <= i; j++)
 		{
-			temp = Mathf.CeilToInt((j-1)/LevelItemContainer.MAX_ITENS);
-			temp2 = (j - 1) % LevelItemContainer.MAX_ITENS;
+			pageIndex = Mathf.CeilToInt((j-1)/LevelItemContainer.MAX_ITENS);
+			slotIndex = (j - 1) % LevelItemContainer.MAX_ITENS;
 			
-			complete = transform.GetChild(temp).gameObject;
-			childComplete = complete.transform.GetChild(temp2).gameObject;
+			page = transform.GetChild(pageIndex).gameObject;
+			slot = page.transform.GetChild(slotIndex).gameObject;
 			
-			itemComplete = childComplete.GetComponent<LevelItem>();
-			itemComplete.setLocked(false);
+			item = slot.GetComponent<LevelItem>();
+			item.setLocked(false);
 		}
 		
 		CenterOnNextLevel();

@@ -166,12 +166,12 @@ public class MainScene : BaseScene {
 	private void OnGameFineshed(BaseEvent evt)
     {
         GotoEndFromGame();
-        // The event arguments are expected in this order: stars, points, hints, each boxed as an
-        // int, or the casts throw.
-        int numStars = (int)evt.Args[0];
-        int scoredPoints = (int)evt.Args[1];
-        int hintCount = (int)evt.Args[2];
-        endgame.GetComponent<EndGameContainer>().Show(hintCount, numStars, scoredPoints);
+        // The event arguments are expected in this order: points, time bonus, stars, each boxed as
+        // an int, or the casts throw.
+        int points = (int)evt.Args[0];
+        int bonus = (int)evt.Args[1];
+        int stars = (int)evt.Args[2];
+        endgame.GetComponent<EndGameContainer>().Show(stars, points, bonus);
     }
 
     void OnGameStarted(BaseEvent evt)

@@ -7,7 +7,7 @@ using static Mahjong.GameModels;
 /// </summary>
 public class PlayerStarsProperty : MonoBehaviour {
 
-	private int mInt;
+	private int totalStars;
 
 	void Start () {
 		OnChange(null);
@@ -15,9 +15,9 @@ public class PlayerStarsProperty : MonoBehaviour {
 	}
 	
 	protected virtual void OnChange(BaseEvent evt){
-		mInt = PlayerInfo.getTotalStars();
+		totalStars = PlayerInfo.getTotalStars();
 
-		gameObject.GetComponent<UILabel>().text = FormatNumbers.IntToString(mInt);
+		gameObject.GetComponent<UILabel>().text = FormatNumbers.IntToString(totalStars);
 	}
 
 	void OnDestroy()

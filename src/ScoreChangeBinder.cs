@@ -8,7 +8,7 @@ using static Mahjong.GameModels;
 /// </summary>
 public class ScoreChangeBinder : MonoBehaviour {	
 
-	private int mInt;
+	private int points;
 
 	void Start () {
 		EventDispatcher.Instance.addEventListener("scoreChange", OnChange);
@@ -16,8 +16,8 @@ public class ScoreChangeBinder : MonoBehaviour {
 	}
 	
 	protected virtual void OnChange(BaseEvent evt){
-		mInt = MahjongGame.points;
-		gameObject.GetComponent<UILabel>().text = FormatNumbers.IntToString(mInt);
+		points = MahjongGame.points;
+		gameObject.GetComponent<UILabel>().text = FormatNumbers.IntToString(points);
 	}
 
 	void OnDestroy()

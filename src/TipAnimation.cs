@@ -7,7 +7,7 @@ public class TipAnimation : MonoBehaviour {
 
 	public GameObject spriteScaled;
 	int index = 0;
-	int fat =  1;
+	int step =  1;
 
 	Vector3 baseScaleVector = new Vector3(0.6f, 0.6f, 1f);
 
@@ -22,13 +22,13 @@ public class TipAnimation : MonoBehaviour {
 
 	private void UpdateAnimation(){
 
-		// index bounces 1,2,3,2,1 after the first tick, and fat flips at each end.
-		index += fat;
+		// index bounces 1,2,3,2,1 after the first tick, and step flips at each end.
+		index += step;
 		if(index == 3) {
-			fat = -1;	
+			step = -1;	
 		}
 		else if(index == 1) {
-			fat = 1;
+			step = 1;
 		}
 		this.gameObject.GetComponent<UISprite>().spriteName = "Ingame_PintchHand0" + index;
 		// The scale grows with the frame, so index 3 gives 0.6 * 1.99 = 1.194 and index 1 gives

@@ -15,42 +15,42 @@ public struct UniWebViewMessage
     public UniWebViewMessage(string rawMessage)
     {
         this.rawMessage = rawMessage;
-        string[] array = rawMessage.Split(new string[]
+        string[] parts = rawMessage.Split(new string[]
         {
             "://"
         }, StringSplitOptions.None);
         // Without "://", scheme, path and args stay null and only an error is logged.
-        if (array.Length >= 2)
+        if (parts.Length >= 2)
         {
-            this.scheme = array[0];
-            string text = string.Empty;
-            for (int i = 1; i < array.Length; i++)
+            this.scheme = parts[0];
+            string pathAndArgs = string.Empty;
+            for (int i = 1; i < parts.Length; i++)
             {
-                text += (i > 1 ? "://" : string.Empty) + array[i];
+                pathAndArgs += (i > 1 ? "://" : string.Empty) + parts[i];
             }
-            string[] array2 = text.Split(new char[]
+            string[] pathSplit = pathAndArgs.Split(new char[]
             {
                 '?'
             });
-            this.path = array2[0];
+            this.path = pathSplit[0];
             this.args = new Dictionary<string, string>();
-            if (array2.Length > 1)
+            if (pathSplit.Length > 1)
             {
-                string[] array3 = array2[1].Split(new char[]
+                string[] pairs = pathSplit[1].Split(new char[]
                 {
                     '&'
                 });
-                foreach (string text2 in array3)
+                foreach (string pair in pairs)
                 {
-                    string[] array5 = text2.Split(new char[]
+                    string[] keyValue = pair.Split(new char[]
                     {
                         '='
                     });
                     // Pairs lacking "=" are dropped. For "a=b=c" the value is "b", and a repeated
                     // key keeps its last value.
-                    if (array5.Length > 1)
+                    if (keyValue.Length > 1)
                     {
-                        this.args[array5[0]] = WWW.UnEscapeURL(array5[1]);
+                        this.args[keyValue[0]] = WWW.UnEscapeURL(keyValue[1]);
                     }
                 }
             }

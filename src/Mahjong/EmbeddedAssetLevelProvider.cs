@@ -113,15 +113,15 @@ namespace Mahjong
             var copyMap = new int[map.Count][][];
             for (int i = 0; i < map.Count; i++)
             {
-                var line1 = (IList)map[i];
-                copyMap[i] = new int[line1.Count][];
-                for (int j = 0; j < line1.Count; j++)
+                var layer = (IList)map[i];
+                copyMap[i] = new int[layer.Count][];
+                for (int j = 0; j < layer.Count; j++)
                 {
-                    var el1 = (IList)line1[j];
-                    copyMap[i][j] = new int[el1.Count];
-                    for (int k = 0; k < el1.Count; k++)
+                    var row = (IList)layer[j];
+                    copyMap[i][j] = new int[row.Count];
+                    for (int k = 0; k < row.Count; k++)
                     {
-                        copyMap[i][j][k] = Convert.ToInt32(el1[k]);
+                        copyMap[i][j][k] = Convert.ToInt32(row[k]);
                     }
                 }
             }

@@ -230,29 +230,29 @@ GLog.d("MahjongBoard", "Shuffle");
         /// shuffle.
         /// </summary>
         private ArrayList generatePieceValues(ArrayList values) {
-            ArrayList pieces = new ArrayList();
+            ArrayList pairValues = new ArrayList();
 
             int index = 0;
 			
             if (values != null) {
 
-                while (pieces.Count * 2 < piecesOnBoard) {
+                while (pairValues.Count * 2 < piecesOnBoard) {
                     index = 0;
-                    while (index < values.Count && pieces.Count * 2 < piecesOnBoard) {
-                        pieces.Add(values[index++]);
+                    while (index < values.Count && pairValues.Count * 2 < piecesOnBoard) {
+                        pairValues.Add(values[index++]);
                     }
                 }
             } else {
-                while (pieces.Count * 2 < piecesOnBoard) {
+                while (pairValues.Count * 2 < piecesOnBoard) {
                     index = 0;
-                    while (index < level.uniqueTiles && pieces.Count * 2 < piecesOnBoard) {
-                        pieces.Add(index++);
+                    while (index < level.uniqueTiles && pairValues.Count * 2 < piecesOnBoard) {
+                        pairValues.Add(index++);
                     }
                 }
             }
 			
-            MahjongUtils.shuffleArray(pieces);
-            return pieces;
+            MahjongUtils.shuffleArray(pairValues);
+            return pairValues;
         }
 
         private ArrayList generatePieceValues() {

@@ -209,12 +209,12 @@ namespace Mahjong
 			_faceSprite = _spriteSheet.getSpriteByName(_textureName);
 			_faceRenderer.sprite = _faceSprite;
 			_faceRenderer.sortingOrder = _depth + 300 + layer * 500;
-			BoxCollider component = _face.AddComponent<BoxCollider>();
-			Vector3 size = component.size;
+			BoxCollider faceCollider = _face.AddComponent<BoxCollider>();
+			Vector3 size = faceCollider.size;
 			// The collider is flattened to 0.001 in z. x and y keep the size Unity gives it next
 			// to the sprite renderer.
 			size.z = 0.001f;
-			component.size = size;
+			faceCollider.size = size;
 			// Stored x, y and z are reapplied, so a load after destroy returns to the same spot.
 			Vector3 localPosition = _gameObject.transform.localPosition;
 			localPosition.x = _x;
@@ -290,13 +290,13 @@ namespace Mahjong
 		{
 			get
 			{
-				BoxCollider component = _face.GetComponent<BoxCollider>();
-				return component.enabled;
+				BoxCollider faceCollider = _face.GetComponent<BoxCollider>();
+				return faceCollider.enabled;
 			}
 			set
 			{
-				BoxCollider component = _face.GetComponent<BoxCollider>();
-				component.enabled = value;
+				BoxCollider faceCollider = _face.GetComponent<BoxCollider>();
+				faceCollider.enabled = value;
 			}
 		}
 
