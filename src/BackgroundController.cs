@@ -78,8 +78,8 @@ public class BackgroundController : MonoBehaviour
 
             do
             {
-                // Draws from the first five theme values and draws again until the theme is not
-                // special, so at least one non-special theme must be among those five.
+                // Draws from the first six theme values (RandomRange includes its upper bound) and
+                // draws again until the theme is not special.
                 newTheme = (MahjongTheme)values.GetValue(NGUITools.RandomRange(0, 5));
             }
             while (newTheme.isSpecial());

@@ -19,7 +19,7 @@ public class SoundBoxController : MonoBehaviourPersistentSingleton<SoundBoxContr
 	protected override void Awake ()
 	{
 
-		// Only the first instance caches its sources. Duplicates are presumably discarded by
+		// Only the first instance caches its sources. Duplicates are discarded by
 		// base.Awake, so the lookup is skipped for them.
 		if(_instance == null)
 		{

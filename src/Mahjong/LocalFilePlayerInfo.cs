@@ -235,8 +235,8 @@ namespace Mahjong {
 			if(level > lastUnlockedLevel)
 			{
 				_info.unlockedLevels[difficulty] = level;
-				// Level numbers are 1-based and getLevel takes a 0-based index. A level past the
-				// last one is stored but has no level object to unlock.
+				// getLevel is 1-based too, so this flags the level before, on a new level object that
+				// nothing keeps. A level past the last one is stored but has no level object to unlock.
 				if(level <= GameModels.LevelProvider.getNumLevels(difficulty))
 				{
 					GameModels.LevelProvider.getLevel(difficulty, level - 1).locked = false;

@@ -15,7 +15,8 @@ namespace Mahjong
 		public int indexY;
 		public int id;
 		/// <summary>
-		/// Kept as plain data. id is the piece's index into the board's pieces list.
+		/// The place of this piece in the order in which makeBoardPlayable cleared the board; the
+		/// two pieces of a pair stand next to each other.
 		/// </summary>
 		public int addedToBoardAt;
 
