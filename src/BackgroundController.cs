@@ -100,13 +100,13 @@ public class BackgroundController : MonoBehaviour
 		Background_ID = PlayerInfo.themeId;
         EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_BACKGROUND, OnChangeBackground);
         EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_THEME, OnChangeTheme);
-        EventDispatcher.Instance.addEventListener("startGame", OnStartGame);
+        EventDispatcher.Instance.addEventListener(GameEvent.START_GAME, OnStartGame);
 	}
 
     void OnDestroy()
     {
         EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_BACKGROUND, OnChangeBackground);
         EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_THEME, OnChangeTheme);
-        EventDispatcher.Instance.removeEventListener("startGame", OnStartGame);
+        EventDispatcher.Instance.removeEventListener(GameEvent.START_GAME, OnStartGame);
     }
 }

@@ -67,7 +67,7 @@ public class BaseButton : MonoBehaviour {
 			// Blocks input to every control for 0.8s, well beyond this button's own 0.1s guard.
 			LockContainer.Lock(0.8f);
 			
-			EventDispatcher.Instance.dispatchEvent("BUTTON_TOUCH");
+			EventDispatcher.Instance.dispatchEvent(Mahjong.SoundEvent.BUTTON_SOUND);
 		}
 	}
 

@@ -7,7 +7,7 @@ public class ComboLabel : MonoBehaviour {
 
 	void Start()
 	{
-		EventDispatcher.Instance.addEventListener("comboMultiplierChanged", OnChange);
+		EventDispatcher.Instance.addEventListener(GameEvent.COMBO_MULTIPLIER_CHANGED, OnChange);
 	}
 
 	/// <summary>
@@ -29,6 +29,6 @@ public class ComboLabel : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("comboMultiplierChanged", OnChange);
+		EventDispatcher.Instance.removeEventListener(GameEvent.COMBO_MULTIPLIER_CHANGED, OnChange);
 	}
 }

@@ -60,7 +60,7 @@ public class DifficultyItem : MonoBehaviour {
 			// unlocked.
 			locked = UnlockStars > totalStars;
 			
-			EventDispatcher.Instance.addEventListener("gameFinished", OnGameFinished);
+			EventDispatcher.Instance.addEventListener(GameEvent.GAME_FINISHED, OnGameFinished);
 		}
 		else
 		{
@@ -142,7 +142,7 @@ public class DifficultyItem : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFinished);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_FINISHED, OnGameFinished);
 		EventDispatcher.Instance.removeEventListener(UIEvent.NEXT_DIFFICULTY, OnNextDifficulty);
 	}
 }

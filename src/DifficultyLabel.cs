@@ -10,7 +10,7 @@ public class DifficultyLabel : MonoBehaviour {
 	/// </summary>
 	void Awake()
 	{
-		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_STARTED, OnChange);
 	}
 	
 	private void OnChange(BaseEvent evt)
@@ -20,6 +20,6 @@ public class DifficultyLabel : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_STARTED, OnChange);
 	}
 }

@@ -87,7 +87,7 @@ public class EndGameContainer : MonoBehaviour {
 		GameObject anim = starAnimation[currentStar];
 		anim.GetComponent<UISpriteAnimation>().ResetToBeginning();
 		
-		EventDispatcher.Instance.dispatchEvent("STAR_SOUND");
+		EventDispatcher.Instance.dispatchEvent(SoundEvent.STAR_SOUND);
 		
 		NGUITools.SetActive(anim, true);
 		star.activated = true;

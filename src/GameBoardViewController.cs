@@ -46,11 +46,11 @@ public class GameBoardViewController : MonoBehaviour
 		_tileContainer.transform.localScale = Vector3.one;
 		_tileContainer.layer = GameRoot.LAYER;
 		
-		EventDispatcher.Instance.addEventListener("gameStarted", OnGameRunning);
-		EventDispatcher.Instance.addEventListener("gameResume", OnGameRunning);
-		EventDispatcher.Instance.addEventListener("gamePause", OnGameStopped);
-		EventDispatcher.Instance.addEventListener("quitGame", OnGameStopped);
-		EventDispatcher.Instance.addEventListener("gameFinished", OnGameStopped);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_STARTED, OnGameRunning);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_RESUME, OnGameRunning);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_PAUSE, OnGameStopped);
+		EventDispatcher.Instance.addEventListener(GameEvent.QUIT_GAME, OnGameStopped);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_FINISHED, OnGameStopped);
 		EventDispatcher.Instance.addEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnGameStopped);
 		EventDispatcher.Instance.addEventListener(UIEvent.HIDE_ZOOM_TUTORIAL_POPUP, OnGameRunning);
 	}
@@ -118,7 +118,7 @@ public class GameBoardViewController : MonoBehaviour
 				Ray ray = gameCamera.ScreenPointToRay(Input.mousePosition);
 				RaycastHit hit = new RaycastHit();
 				if (Physics.Raycast(ray, out hit,400f, 512)){
-					EventDispatcher.Instance.dispatchEvent(new BaseEvent("tileClick", hit.collider.gameObject));
+					EventDispatcher.Instance.dispatchEvent(new BaseEvent(GameEvent.TILE_CLICK, hit.collider.gameObject));
 				}
 			}			
 			_touch1Down = false;
@@ -530,11 +530,11 @@ public class GameBoardViewController : MonoBehaviour
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("gameStarted", OnGameRunning);
-		EventDispatcher.Instance.removeEventListener("gameResume", OnGameRunning);
-		EventDispatcher.Instance.removeEventListener("gamePause", OnGameStopped);
-		EventDispatcher.Instance.removeEventListener("quitGame", OnGameStopped);
-		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameStopped);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_STARTED, OnGameRunning);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_RESUME, OnGameRunning);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_PAUSE, OnGameStopped);
+		EventDispatcher.Instance.removeEventListener(GameEvent.QUIT_GAME, OnGameStopped);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_FINISHED, OnGameStopped);
 		EventDispatcher.Instance.removeEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnGameStopped);
 		EventDispatcher.Instance.removeEventListener(UIEvent.HIDE_ZOOM_TUTORIAL_POPUP, OnGameRunning);
 	}

@@ -42,20 +42,20 @@ public class GameViewController : MonoBehaviour
 		
 		_tiles = new List<Tile>();
 
-		EventDispatcher.Instance.addEventListener("startGame", OnGameStart);
-		EventDispatcher.Instance.addEventListener("gameStarted", OnGameStarted);
-		EventDispatcher.Instance.addEventListener("gameFinished", OnGameFinished);
-		EventDispatcher.Instance.addEventListener("RESTART_GAME", OnRestartGame);
-		EventDispatcher.Instance.addEventListener("availableMoves", OnAvailableMoves);
-		EventDispatcher.Instance.addEventListener("shuffle", OnShuffle);
-		EventDispatcher.Instance.addEventListener("pairRemoved", OnPairRemoved);
-		EventDispatcher.Instance.addEventListener("quitGame", OnQuitGame);
-		EventDispatcher.Instance.addEventListener("changeHighlightTiles", OnChangeHighlight);
+		EventDispatcher.Instance.addEventListener(GameEvent.START_GAME, OnGameStart);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_STARTED, OnGameStarted);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_FINISHED, OnGameFinished);
+		EventDispatcher.Instance.addEventListener(GameEvent.RESTART_GAME, OnRestartGame);
+		EventDispatcher.Instance.addEventListener(GameEvent.AVAILABLE_MOVES, OnAvailableMoves);
+		EventDispatcher.Instance.addEventListener(GameEvent.SHUFFLE, OnShuffle);
+		EventDispatcher.Instance.addEventListener(GameEvent.PAIR_REMOVED, OnPairRemoved);
+		EventDispatcher.Instance.addEventListener(GameEvent.QUIT_GAME, OnQuitGame);
+		EventDispatcher.Instance.addEventListener(GameEvent.CHANGE_HIGHLIGHT_TILES, OnChangeHighlight);
 
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_TILE, OnChangeTile);
 
-		EventDispatcher.Instance.addEventListener("gamePause", OnGamePause);
-		EventDispatcher.Instance.addEventListener("gameResume", OnGameResume);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_PAUSE, OnGamePause);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_RESUME, OnGameResume);
 
 		pauseBtn.GetComponent<BaseButton>().onClick.Add(new EventDelegate(this, "OnClickPause"));
 		undoBtn.GetComponent<BaseButton>().onClick.Add(new EventDelegate(this, "OnClickUndo"));
@@ -107,7 +107,7 @@ public class GameViewController : MonoBehaviour
 		AnalyticsController.googleAnalytics.LogEvent (GameModels.MatchConfig.difficulty.ToString(),GameModels.MatchConfig.level.ToString (), "Game Started", 0);
 		// Tile clicks are only listened to between gameStarted and gameFinished, so the board
 		// ignores input once a match ends.
-		EventDispatcher.Instance.addEventListener("tileClick", OnTileClicked);
+		EventDispatcher.Instance.addEventListener(GameEvent.TILE_CLICK, OnTileClicked);
 
 		GLog.d(TAG, "Invoking tutorial in 1s");
 		// The delay lets the board settle before the tutorial popup can appear. The popup shows
@@ -160,7 +160,7 @@ public class GameViewController : MonoBehaviour
 	private void OnGameFinished(BaseEvent evt)
 	{
 		GLog.d(TAG, "OnGameFinished! points: " + evt.Args[0] + ", bonus: " + evt.Args[1] + ", stars: " + evt.Args[2]);
-		EventDispatcher.Instance.removeEventListener("tileClick", OnTileClicked);
+		EventDispatcher.Instance.removeEventListener(GameEvent.TILE_CLICK, OnTileClicked);
 
 		sendScoreToLeaderBord((int)evt.Args[0] + (int) evt.Args[1]);
 
@@ -170,7 +170,7 @@ public class GameViewController : MonoBehaviour
 			updateHighlightedPieces();
 		}
 
-		EventDispatcher.Instance.dispatchEvent("ENDGAME_SOUND");
+		EventDispatcher.Instance.dispatchEvent(SoundEvent.ENDGAME_SOUND);
 		EventDispatcher.Instance.dispatchEvent(SoundEvent.STOP_MUSIC);
 
 		//	GA -- GAME FINISHED
@@ -214,7 +214,7 @@ public class GameViewController : MonoBehaviour
 			_firstSelectedTile.selected = false;
 			_firstSelectedTile = null;
 		}
-		EventDispatcher.Instance.dispatchEvent ("BUTTON_TOUCH");
+		EventDispatcher.Instance.dispatchEvent (SoundEvent.BUTTON_SOUND);
 		GameModels.MahjongGame.shuffle();		
 	}
 
@@ -270,8 +270,8 @@ public class GameViewController : MonoBehaviour
 	{
 		// Restart is a quit followed by a new start. The counter is bumped after both, and is
 		// reported and zeroed when the match finishes.
-		EventDispatcher.Instance.dispatchEvent("quitGame");
-		EventDispatcher.Instance.dispatchEvent("startGame");
+		EventDispatcher.Instance.dispatchEvent(GameEvent.QUIT_GAME);
+		EventDispatcher.Instance.dispatchEvent(GameEvent.START_GAME);
 		restartCount ++;
 	}
 
@@ -513,7 +513,7 @@ public class GameViewController : MonoBehaviour
 		// ignored.
 		if(tile == null) return;
 
-		EventDispatcher.Instance.dispatchEvent("HIT_SOUND");
+		EventDispatcher.Instance.dispatchEvent(SoundEvent.HIT_SOUND);
 		
 		// A blocked tile only shakes and never becomes part of a selection.
 		if(!findInRemovablePieces(tile.id)) {
@@ -536,7 +536,7 @@ public class GameViewController : MonoBehaviour
 		else if (!System.Object.ReferenceEquals(tile, _firstSelectedTile)) {
 			bool isMatchingPieces = GameModels.MahjongGame.matchPieces(_firstSelectedTile.id, tile.id);
 			if(isMatchingPieces) {
-				EventDispatcher.Instance.dispatchEvent("MATCH_SOUND");
+				EventDispatcher.Instance.dispatchEvent(SoundEvent.MATCH_SOUND);
 				_firstSelectedTile.selected = false;
 				tile.selected = false;
 				_firstSelectedTile = null;
@@ -562,7 +562,7 @@ public class GameViewController : MonoBehaviour
 		List<MahjongPiece> removablePieces = GameModels.MahjongGame.removablePieces;
 		for (int i = 0; i < removablePieces.Count; i++) {
 			if (removablePieces[i].id != t.id && removablePieces[i].value == t.value) {
-				EventDispatcher.Instance.dispatchEvent("playerCanMatchPiece");
+				EventDispatcher.Instance.dispatchEvent(GameEvent.PLAYER_CAN_MATCH_PIECE);
 				break;
 			}
 		}
@@ -587,7 +587,7 @@ public class GameViewController : MonoBehaviour
 			return;
 		}
 
-		EventDispatcher.Instance.dispatchEvent(new BaseEvent("undoSound"));
+		EventDispatcher.Instance.dispatchEvent(new BaseEvent(SoundEvent.UNDO_SOUND));
 		this.addPieces(restoredPieces.piece1.id, restoredPieces.piece1.layer, restoredPieces.piece2.id, restoredPieces.piece2.layer);
 
 		if (_firstSelectedTile != null) {
@@ -604,7 +604,7 @@ public class GameViewController : MonoBehaviour
 	public void OnClickHighlight(GameObject go)
 	{
 	    GLog.d(TAG, "OnClick - highlight");
-        EventDispatcher.Instance.dispatchEvent(new BaseEvent("HIGHLIGHT"));
+        EventDispatcher.Instance.dispatchEvent(new BaseEvent(SoundEvent.HIGHLIGHT));
 	}
 
 	public void OnClickHint(GameObject go)
@@ -622,7 +622,7 @@ public class GameViewController : MonoBehaviour
 			return;
 		}
 
-		EventDispatcher.Instance.dispatchEvent(new BaseEvent("hintSound"));
+		EventDispatcher.Instance.dispatchEvent(new BaseEvent(SoundEvent.HINT_SOUND));
 
 		_tiles[_currentHint[0].id].highlightColor = Tile.HINT_COLOR;
 		_tiles[_currentHint[0].id].highlighted = true;
@@ -665,18 +665,18 @@ public class GameViewController : MonoBehaviour
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("startGame", OnGameStart);
-		EventDispatcher.Instance.removeEventListener("gameStarted", OnGameStarted);
-		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFinished);
-		EventDispatcher.Instance.removeEventListener("RESTART_GAME", OnRestartGame);
-		EventDispatcher.Instance.removeEventListener("availableMoves", OnAvailableMoves);
-		EventDispatcher.Instance.removeEventListener("shuffle", OnShuffle);
-		EventDispatcher.Instance.removeEventListener("pairRemoved", OnPairRemoved);
-		EventDispatcher.Instance.removeEventListener("quitGame", OnQuitGame);
-		EventDispatcher.Instance.removeEventListener("changeHighlightTiles", OnChangeHighlight);
+		EventDispatcher.Instance.removeEventListener(GameEvent.START_GAME, OnGameStart);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_STARTED, OnGameStarted);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_FINISHED, OnGameFinished);
+		EventDispatcher.Instance.removeEventListener(GameEvent.RESTART_GAME, OnRestartGame);
+		EventDispatcher.Instance.removeEventListener(GameEvent.AVAILABLE_MOVES, OnAvailableMoves);
+		EventDispatcher.Instance.removeEventListener(GameEvent.SHUFFLE, OnShuffle);
+		EventDispatcher.Instance.removeEventListener(GameEvent.PAIR_REMOVED, OnPairRemoved);
+		EventDispatcher.Instance.removeEventListener(GameEvent.QUIT_GAME, OnQuitGame);
+		EventDispatcher.Instance.removeEventListener(GameEvent.CHANGE_HIGHLIGHT_TILES, OnChangeHighlight);
 		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_TILE, OnChangeTile);
-		EventDispatcher.Instance.removeEventListener("gamePause", OnGamePause);
-		EventDispatcher.Instance.removeEventListener("gameResume", OnGameResume);
-		EventDispatcher.Instance.removeEventListener("tileClick", OnTileClicked);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_PAUSE, OnGamePause);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_RESUME, OnGameResume);
+		EventDispatcher.Instance.removeEventListener(GameEvent.TILE_CLICK, OnTileClicked);
 	}
 }

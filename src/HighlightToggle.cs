@@ -10,7 +10,7 @@ public class HighlightToggle : ToggleButton {
 	{
 		base.OnInit();
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_HIGHLIGHT, OnChangeProperty);
-		EventDispatcher.Instance.addEventListener("gameStarted", OnChangeProperty);
+		EventDispatcher.Instance.addEventListener(Mahjong.GameEvent.GAME_STARTED, OnChangeProperty);
 	}
 	
 	private void OnChangeProperty(BaseEvent evt)
@@ -35,6 +35,6 @@ public class HighlightToggle : ToggleButton {
 	void OnDestroy()
 	{
 		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_HIGHLIGHT, OnChangeProperty);
-		EventDispatcher.Instance.removeEventListener("gameStarted", OnChangeProperty);
+		EventDispatcher.Instance.removeEventListener(Mahjong.GameEvent.GAME_STARTED, OnChangeProperty);
 	}
 }

@@ -50,7 +50,7 @@ public class LevelItem : MonoBehaviour
 		{
 			GameModels.MatchConfig.level = level;
 			
-			EventDispatcher.Instance.dispatchEvent("startGame");
+			EventDispatcher.Instance.dispatchEvent(GameEvent.START_GAME);
 			MainScene.smartAds.ShowStartMatch();
 		}
 	}

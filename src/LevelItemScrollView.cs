@@ -40,7 +40,7 @@ public class LevelItemScrollView : MonoBehaviour
 	void Start ()
 	{
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_DIFFICULTY, OnChangeDifficulty);
-		EventDispatcher.Instance.addEventListener("gameFinished", OnGameFinished);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_FINISHED, OnGameFinished);
 	}
 
 	private void OnGameFinished(BaseEvent evt)
@@ -209,6 +209,6 @@ public class LevelItemScrollView : MonoBehaviour
 	void OnDestroy()
 	{
 		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_DIFFICULTY, OnChangeDifficulty);
-		EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFinished);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_FINISHED, OnGameFinished);
 	}
 }

@@ -4,7 +4,7 @@ using Renvarix;
 public class LevelLabel : MonoBehaviour {
 	void Awake()
 	{
-		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.addEventListener(Mahjong.GameEvent.GAME_STARTED, OnChange);
 	}
 	
 	private void OnChange(BaseEvent evt)
@@ -14,6 +14,6 @@ public class LevelLabel : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.removeEventListener(Mahjong.GameEvent.GAME_STARTED, OnChange);
 	}
 }

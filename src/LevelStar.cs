@@ -8,9 +8,9 @@ public class LevelStar : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
-		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_STARTED, OnChange);
 		EventDispatcher.Instance.addEventListener(UIEvent.CHANGE_DIFFICULTY, OnChange);
-		EventDispatcher.Instance.addEventListener("gameFinished", OnChange);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_FINISHED, OnChange);
 	}
 	
 	virtual protected void OnChange(Renvarix.BaseEvent evt)
@@ -24,8 +24,8 @@ public class LevelStar : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_STARTED, OnChange);
 		EventDispatcher.Instance.removeEventListener(UIEvent.CHANGE_DIFFICULTY, OnChange);
-		EventDispatcher.Instance.removeEventListener("gameFinished", OnChange);
+		EventDispatcher.Instance.removeEventListener(GameEvent.GAME_FINISHED, OnChange);
 	}
 }

@@ -22,8 +22,8 @@ public class MahjongTimerBar : MonoBehaviour {
 		// percent.
 		maxValue = Bar.GetComponent<UIWidget>().localSize.y;
 		Percent = _percent;
-		EventDispatcher.Instance.addEventListener("freezeTime", OnFreeze);
-		EventDispatcher.Instance.addEventListener("unfreezeTime", OnUnfreeze);
+		EventDispatcher.Instance.addEventListener(Mahjong.GameEvent.FREEZE_TIME, OnFreeze);
+		EventDispatcher.Instance.addEventListener(Mahjong.GameEvent.UNFREEZE_TIME, OnUnfreeze);
 	}
 
 	public float Percent {
@@ -75,7 +75,7 @@ public class MahjongTimerBar : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("freezeTime", OnFreeze);
-		EventDispatcher.Instance.removeEventListener("unfreezeTime", OnUnfreeze);
+		EventDispatcher.Instance.removeEventListener(Mahjong.GameEvent.FREEZE_TIME, OnFreeze);
+		EventDispatcher.Instance.removeEventListener(Mahjong.GameEvent.UNFREEZE_TIME, OnUnfreeze);
 	}
 }

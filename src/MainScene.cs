@@ -110,9 +110,9 @@ public class MainScene : BaseScene {
             MonoBehaviourPersistentSingleton<RemoveAd>.Instance.RemoveAdsEnabled = false;
         }
 
-        EventDispatcher.Instance.addEventListener("gameFinished", OnGameFineshed);
+        EventDispatcher.Instance.addEventListener(GameEvent.GAME_FINISHED, OnGameFineshed);
         EventDispatcher.Instance.addEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnShowZoomTutorial);
-        EventDispatcher.Instance.addEventListener("noAvailableMoves", OnShowShufflePopup);
+        EventDispatcher.Instance.addEventListener(GameEvent.NO_AVAILABLE_MOVES, OnShowShufflePopup);
         Invoke("PlaySoundLobby", 0.03f);
 	}
 
@@ -154,7 +154,7 @@ public class MainScene : BaseScene {
 
     void PlaySoundLobby()
     {
-        EventDispatcher.Instance.dispatchEvent("LOBBY_SOUND");
+        EventDispatcher.Instance.dispatchEvent(SoundEvent.LOBBY_SOUND);
     }
 
 	private void OnBannerAvailable(object sender, EventArgs args)
@@ -418,7 +418,7 @@ public class MainScene : BaseScene {
         NGUITools.SetActive(theme, true);
         theme.GetComponent<BaseScene>().fromCenter();
         MoveContents(game, DirectionScene.LEFT, endgame, DirectionScene.RIGHT);
-        EventDispatcher.Instance.dispatchEvent("startGame");
+        EventDispatcher.Instance.dispatchEvent(GameEvent.START_GAME);
     }
 
 	private void onAdViewed_GotoGameFromEndGame(double timeWatched, double totalDuration)
@@ -429,7 +429,7 @@ public class MainScene : BaseScene {
 		NGUITools.SetActive(theme, true);
 		theme.GetComponent<BaseScene>().fromCenter();
 		MoveContents(game, DirectionScene.LEFT, endgame, DirectionScene.RIGHT);
-		EventDispatcher.Instance.dispatchEvent("startGame");
+		EventDispatcher.Instance.dispatchEvent(GameEvent.START_GAME);
 	}
 
     public void GotoDifficultyFromEndGame()
@@ -498,7 +498,7 @@ public class MainScene : BaseScene {
         {
             MoveContents(level, DirectionScene.CENTER, pause, DirectionScene.NONE);
             theme.GetComponent<BaseScene>().toCenter();
-			EventDispatcher.Instance.dispatchEvent("quitGame");
+			EventDispatcher.Instance.dispatchEvent(GameEvent.QUIT_GAME);
 			smartAds.ShowEndMatch();
         }
         EtceteraAndroidManager.alertButtonClickedEvent -= GotoLevelFromAlert;
@@ -523,7 +523,7 @@ public class MainScene : BaseScene {
     {
         if (alertResponse.Equals(EasyLocalization.Instance.getText("alert.yes")))
         {
-            EventDispatcher.Instance.dispatchEvent("RESTART_GAME");
+            EventDispatcher.Instance.dispatchEvent(GameEvent.RESTART_GAME);
             MoveContents(game, DirectionScene.LEFT, pause, DirectionScene.RIGHT);
         }
         EtceteraAndroidManager.alertButtonClickedEvent -= RestartGameFromAlert;
@@ -554,7 +554,7 @@ public class MainScene : BaseScene {
             theme.GetComponent<BaseScene>().toCenter();
             // The theme background is hidden right away because home never shows it.
             NGUITools.SetActive(theme, false);
-			EventDispatcher.Instance.dispatchEvent("quitGame");
+			EventDispatcher.Instance.dispatchEvent(GameEvent.QUIT_GAME);
 			smartAds.ShowEndMatch();
         }
         EtceteraAndroidManager.alertButtonClickedEvent -= OnGoHomeFromPauseAlertPress;
@@ -658,8 +658,8 @@ public class MainScene : BaseScene {
     {
         Renvarix.Android.SmartAds.OnInitCompleted -= OnInitComplete;
         Renvarix.Android.SmartAds.OnBannerAvailable -= OnBannerAvailable;
-        EventDispatcher.Instance.removeEventListener("gameFinished", OnGameFineshed);
+        EventDispatcher.Instance.removeEventListener(GameEvent.GAME_FINISHED, OnGameFineshed);
         EventDispatcher.Instance.removeEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnShowZoomTutorial);
-        EventDispatcher.Instance.removeEventListener("noAvailableMoves", OnShowShufflePopup);
+        EventDispatcher.Instance.removeEventListener(GameEvent.NO_AVAILABLE_MOVES, OnShowShufflePopup);
     }
 }

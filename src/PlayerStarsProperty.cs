@@ -11,7 +11,7 @@ public class PlayerStarsProperty : MonoBehaviour {
 
 	void Start () {
 		OnChange(null);
-		EventDispatcher.Instance.addEventListener("gameFinished", OnChange);
+		EventDispatcher.Instance.addEventListener(Mahjong.GameEvent.GAME_FINISHED, OnChange);
 	}
 	
 	protected virtual void OnChange(BaseEvent evt){
@@ -22,6 +22,6 @@ public class PlayerStarsProperty : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("gameFinished", OnChange);
+		EventDispatcher.Instance.removeEventListener(Mahjong.GameEvent.GAME_FINISHED, OnChange);
 	}
 }

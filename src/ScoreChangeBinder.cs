@@ -11,8 +11,8 @@ public class ScoreChangeBinder : MonoBehaviour {
 	private int points;
 
 	void Start () {
-		EventDispatcher.Instance.addEventListener("scoreChange", OnChange);
-		EventDispatcher.Instance.addEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.addEventListener(Mahjong.GameEvent.SCORE_CHANGE, OnChange);
+		EventDispatcher.Instance.addEventListener(Mahjong.GameEvent.GAME_STARTED, OnChange);
 	}
 	
 	protected virtual void OnChange(BaseEvent evt){
@@ -22,7 +22,7 @@ public class ScoreChangeBinder : MonoBehaviour {
 
 	void OnDestroy()
 	{
-		EventDispatcher.Instance.removeEventListener("scoreChange", OnChange);
-		EventDispatcher.Instance.removeEventListener("gameStarted", OnChange);
+		EventDispatcher.Instance.removeEventListener(Mahjong.GameEvent.SCORE_CHANGE, OnChange);
+		EventDispatcher.Instance.removeEventListener(Mahjong.GameEvent.GAME_STARTED, OnChange);
 	}
 }

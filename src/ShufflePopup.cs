@@ -34,7 +34,7 @@ public class ShufflePopup : MonoBehaviour {
 		};
 		EventDelegate.Add(t.onFinished, cb);
 		isActivated = true;
-		Renvarix.EventDispatcher.Instance.dispatchEvent("OPENPOPUP_SOUND");
+		Renvarix.EventDispatcher.Instance.dispatchEvent(Mahjong.SoundEvent.OPENPOPUP_SOUND);
 	}
 	
 	/// <summary>
@@ -54,7 +54,7 @@ public class ShufflePopup : MonoBehaviour {
 		EventDelegate.Add(t.onFinished, OnAnimationFinished);
 		// isActivated clears at once, while the popup is still visible during the slide out.
 		isActivated = false;
-		Renvarix.EventDispatcher.Instance.dispatchEvent("CLOSEPOUP_SOUND");
+		Renvarix.EventDispatcher.Instance.dispatchEvent(Mahjong.SoundEvent.CLOSEPOUP_SOUND);
 	}
 	
 	void OnAnimationFinished() {

@@ -36,7 +36,7 @@ public class ToggleButton : MonoBehaviour {
 		if(_container) {
 			_container.SelectItem(this.gameObject);
 		}
-		Renvarix.EventDispatcher.Instance.dispatchEvent("BUTTON_TOUCH");
+		Renvarix.EventDispatcher.Instance.dispatchEvent(Mahjong.SoundEvent.BUTTON_SOUND);
 	}
 	
 	private void setActivated(bool activate){

@@ -6,9 +6,9 @@ public class UnlockLevelLabel : MonoBehaviour
 		// Use this for initialization
 		void Start ()
 		{
-				EventDispatcher.Instance.addEventListener ("gameStarted", OnChange);
+				EventDispatcher.Instance.addEventListener (Mahjong.GameEvent.GAME_STARTED, OnChange);
 				EventDispatcher.Instance.addEventListener (UIEvent.CHANGE_DIFFICULTY, OnChange);
-				EventDispatcher.Instance.addEventListener ("gameFinished", OnChange);
+				EventDispatcher.Instance.addEventListener (Mahjong.GameEvent.GAME_FINISHED, OnChange);
 		}
 	
 		protected virtual void OnChange (BaseEvent evt)
@@ -21,8 +21,8 @@ public class UnlockLevelLabel : MonoBehaviour
 
 		void OnDestroy()
 		{
-			EventDispatcher.Instance.removeEventListener ("gameStarted", OnChange);
+			EventDispatcher.Instance.removeEventListener (Mahjong.GameEvent.GAME_STARTED, OnChange);
 			EventDispatcher.Instance.removeEventListener (UIEvent.CHANGE_DIFFICULTY, OnChange);
-			EventDispatcher.Instance.removeEventListener ("gameFinished", OnChange);
+			EventDispatcher.Instance.removeEventListener (Mahjong.GameEvent.GAME_FINISHED, OnChange);
 		}
 }

@@ -36,7 +36,7 @@ public class ZoomTutorialPopup : MonoBehaviour
 		EventDelegate.Add (t.onFinished, cb);
 		isActivated = true;
 		
-		EventDispatcher.Instance.dispatchEvent("OPENPOPUP_SOUND");
+		EventDispatcher.Instance.dispatchEvent(Mahjong.SoundEvent.OPENPOPUP_SOUND);
 	}
 
 	public void OnClick() {
@@ -56,6 +56,6 @@ public class ZoomTutorialPopup : MonoBehaviour
 	private void OnFineshed() {
 		NGUITools.SetActive (this.gameObject, false);
 		Destroy (this.gameObject.GetComponent<TweenPosition>());
-		EventDispatcher.Instance.dispatchEvent("CLOSEPOUP_SOUND");
+		EventDispatcher.Instance.dispatchEvent(Mahjong.SoundEvent.CLOSEPOUP_SOUND);
 	}	
 }

@@ -9,15 +9,15 @@ namespace Mahjong
 	
 	public GameTimer ()
 	{
-		EventDispatcher.Instance.addEventListener("freezeTime", OnFreeze);
-		EventDispatcher.Instance.addEventListener("unfreezeTime", OnUnfreeze);
-		EventDispatcher.Instance.addEventListener("gamePause", OnPauseGame);
-		EventDispatcher.Instance.addEventListener("availableMoves", OnAvailableMoves);
-		EventDispatcher.Instance.addEventListener("noAvailableMoves", OnNoAvailableMoves);
-		EventDispatcher.Instance.addEventListener("gameResume", OnResumeGame);
+		EventDispatcher.Instance.addEventListener(GameEvent.FREEZE_TIME, OnFreeze);
+		EventDispatcher.Instance.addEventListener(GameEvent.UNFREEZE_TIME, OnUnfreeze);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_PAUSE, OnPauseGame);
+		EventDispatcher.Instance.addEventListener(GameEvent.AVAILABLE_MOVES, OnAvailableMoves);
+		EventDispatcher.Instance.addEventListener(GameEvent.NO_AVAILABLE_MOVES, OnNoAvailableMoves);
+		EventDispatcher.Instance.addEventListener(GameEvent.GAME_RESUME, OnResumeGame);
 		EventDispatcher.Instance.addEventListener(UIEvent.SHOW_ZOOM_TUTORIAL_POPUP, OnPauseGame);
 		EventDispatcher.Instance.addEventListener(UIEvent.HIDE_ZOOM_TUTORIAL_POPUP, OnResumeGame);
-		EventDispatcher.Instance.addEventListener("changeHighlightTiles", OnChangeHighlight);
+		EventDispatcher.Instance.addEventListener(GameEvent.CHANGE_HIGHLIGHT_TILES, OnChangeHighlight);
 	}
 	
     private static string TAG = "GameTimer";
@@ -144,7 +144,7 @@ namespace Mahjong
                 {
                     _current = value;
                 }
-				EventDispatcher.Instance.dispatchEvent(new BaseEvent("timerBarChange"));
+				EventDispatcher.Instance.dispatchEvent(new BaseEvent(GameEvent.TIMER_BAR_CHANGE));
 			}
 			else
 			{

@@ -53,8 +53,8 @@ namespace Mahjong
 
 			// These events are sent only after the timer and combo are started, so listeners see a
 			// running game.
-			EventDispatcher.Instance.dispatchEvent (new BaseEvent("gameStarted")); 
-			EventDispatcher.Instance.dispatchEvent(new BaseEvent("unblockReverseHighlight")); 
+			EventDispatcher.Instance.dispatchEvent (new BaseEvent(GameEvent.GAME_STARTED)); 
+			EventDispatcher.Instance.dispatchEvent(new BaseEvent(GameEvent.UNBLOCK_REVERSE_HIGHLIGHT)); 
 		}
 
 		/// <summary>
@@ -132,7 +132,7 @@ namespace Mahjong
 
 				_timerModel.OnPairRemoved();
 
-                EventDispatcher.Instance.dispatchEvent (new BaseEvent("pairRemoved", removedPieces));
+                EventDispatcher.Instance.dispatchEvent (new BaseEvent(GameEvent.PAIR_REMOVED, removedPieces));
 
                 if(_state.board.piecesOnBoard == 0) {
 
@@ -145,14 +145,14 @@ namespace Mahjong
 					GameModels.PlayerInfo.setLevelUnlocked (_state.currentLevel.difficulty, (int) _state.currentLevel.identifier + 1);
 					_comboModel.OnFinish();
 					GameModels.PlayerInfo.setLevelStars(GameModels.MatchConfig.difficulty, GameModels.MatchConfig.level, _timerModel.stars);
-					EventDispatcher.Instance.dispatchEvent(new BaseEvent("gameFinished", _state.points, remainingTimeBonus, _timerModel.stars));
+					EventDispatcher.Instance.dispatchEvent(new BaseEvent(GameEvent.GAME_FINISHED, _state.points, remainingTimeBonus, _timerModel.stars));
 				}
 
 				else if(!_state.canMove){
-					EventDispatcher.Instance.dispatchEvent (new BaseEvent ("noAvailableMoves"));
+					EventDispatcher.Instance.dispatchEvent (new BaseEvent (GameEvent.NO_AVAILABLE_MOVES));
 				}
 
-				EventDispatcher.Instance.dispatchEvent (new BaseEvent ("scoreChange", _state.points));
+				EventDispatcher.Instance.dispatchEvent (new BaseEvent (GameEvent.SCORE_CHANGE, _state.points));
 
 				return true;
 			}
@@ -161,11 +161,11 @@ namespace Mahjong
 		}
 
 		public void pause(){
-			EventDispatcher.Instance.dispatchEvent ("gamePause");
+			EventDispatcher.Instance.dispatchEvent (GameEvent.GAME_PAUSE);
 		}
 
 		public void resume(){
-			EventDispatcher.Instance.dispatchEvent ("gameResume");
+			EventDispatcher.Instance.dispatchEvent (GameEvent.GAME_RESUME);
 		}
 
 		public List<MahjongPiece> hint(){
@@ -181,7 +181,7 @@ namespace Mahjong
 
 			if(evtParams != null){
 
-				EventDispatcher.Instance.dispatchEvent (new BaseEvent("hintSound"));
+				EventDispatcher.Instance.dispatchEvent (new BaseEvent(SoundEvent.HINT_SOUND));
 
 				if(!cheating){
 					_state.hintUsage++;
@@ -194,13 +194,13 @@ namespace Mahjong
 					_timerModel.current -= _timerModel.downPerSecond * 8f;
 				}
 
-				EventDispatcher.Instance.dispatchEvent (new BaseEvent("scoreChange", _state.points));
+				EventDispatcher.Instance.dispatchEvent (new BaseEvent(GameEvent.SCORE_CHANGE, _state.points));
 
 				_comboModel.OnResetCombo();
 
-				EventDispatcher.Instance.dispatchEvent (new BaseEvent ("unfreezeTime"));
+				EventDispatcher.Instance.dispatchEvent (new BaseEvent (GameEvent.UNFREEZE_TIME));
 
-				EventDispatcher.Instance.dispatchEvent (new BaseEvent ("timerBarChange"));
+				EventDispatcher.Instance.dispatchEvent (new BaseEvent (GameEvent.TIMER_BAR_CHANGE));
 
 			}
 
@@ -216,7 +216,7 @@ namespace Mahjong
 
 			// This event carries the score before the undo and has to be sent before the pieces
 			// are restored.
-			EventDispatcher.Instance.dispatchEvent (new BaseEvent("undoSound", _state.points)); //Must be sended before the RemovePiece event
+			EventDispatcher.Instance.dispatchEvent (new BaseEvent(SoundEvent.UNDO_SOUND, _state.points)); //Must be sended before the RemovePiece event
 
 			RemovedPieces lastPairRemoved = _state.lastMoves[_state.lastMoves.Count - 1];
 			_state.lastMoves.RemoveAt(_state.lastMoves.Count - 1);
@@ -243,10 +243,10 @@ namespace Mahjong
 			// availableMoves is sent only when more than two pieces are on the board after the
 			// undo.
 			if(_state.board.piecesOnBoard > 2) {
-				EventDispatcher.Instance.dispatchEvent (new BaseEvent("availableMoves", _state.points));
+				EventDispatcher.Instance.dispatchEvent (new BaseEvent(GameEvent.AVAILABLE_MOVES, _state.points));
 			}
 			
-			EventDispatcher.Instance.dispatchEvent (new BaseEvent("scoreChange", _state.points));
+			EventDispatcher.Instance.dispatchEvent (new BaseEvent(GameEvent.SCORE_CHANGE, _state.points));
 
 			return lastPairRemoved;
 		}
@@ -297,8 +297,8 @@ namespace Mahjong
 			// shuffled board.
 			_state.lastMoves = new List<RemovedPieces>();
 			
-			EventDispatcher.Instance.dispatchEvent (new BaseEvent("shuffle", _state.points));
-			EventDispatcher.Instance.dispatchEvent (new BaseEvent("availableMoves"));
+			EventDispatcher.Instance.dispatchEvent (new BaseEvent(GameEvent.SHUFFLE, _state.points));
+			EventDispatcher.Instance.dispatchEvent (new BaseEvent(GameEvent.AVAILABLE_MOVES));
 		}
 		
 		/// <summary>
@@ -357,7 +357,7 @@ namespace Mahjong
 			
 			set {
 				_state.highlightOn = value;
-				EventDispatcher.Instance.dispatchEvent(new BaseEvent("changeHighlightTiles", _state.points));
+				EventDispatcher.Instance.dispatchEvent(new BaseEvent(GameEvent.CHANGE_HIGHLIGHT_TILES, _state.points));
 			}
 		}
 		
