@@ -9,9 +9,9 @@ using Xunit;
 
 namespace Mahjong.Tests;
 
-// A test per job of jobs.md, played through the host (HostSession), checked on what the player gets. Job 13 (Flash
-// migration, no scene) is in FlashMigrationTests; job 23's UniWebViewMessage and FormatNumbers are in TextTests.
-public class JobTests
+// The game played through the host (HostSession), checked on what the player gets. The Flash migration (no scene) is
+// in FlashMigrationTests; UniWebViewMessage and FormatNumbers are in TextTests.
+public class PlayTests
 {
     record Tile(int Id, int Value, int Layer, bool Free, bool Selected, bool Highlighted, int X, int Y);
 
@@ -156,7 +156,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job01_StartSetsUpTheControllersAndHomeShowsVersionScoreAndStars()
+    public void StartSetsUpTheControllersAndHomeShowsVersionScoreAndStars()
     {
         using var s = new HostSession(Save("{\"levelScore\":{\"EASY\":[1000,234]},\"levelStars\":{\"EASY\":[3,2]}}"));
         var start = Show(s);
@@ -170,7 +170,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_ScreensSlideUnderTheInputLockAndTheBackKeyLeadsHomeToTheQuitDialog()
+    public void ScreensSlideUnderTheInputLockAndTheBackKeyLeadsHomeToTheQuitDialog()
     {
         using var s = new HostSession(Save());
         s.Send("click info");
@@ -203,7 +203,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_TheCarouselLocksDifficultiesByStarsAndTheChoiceSetsTitleThemeAndTiles()
+    public void TheCarouselLocksDifficultiesByStarsAndTheChoiceSetsTitleThemeAndTiles()
     {
         using var s = new HostSession(Save("{\"levelStars\":{\"EASY\":[" + string.Join(",", Enumerable.Repeat(3, 50)) + "]}}"));
         s.Send("click play");
@@ -232,7 +232,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_LevelPagesShowFifteenLevelsWithLocksStarsDotsArrowsAndCounts()
+    public void LevelPagesShowFifteenLevelsWithLocksStarsDotsArrowsAndCounts()
     {
         using var s = new HostSession(Save("{\"unlockedLevels\":{\"EASY\":17},\"levelStars\":{\"EASY\":[3,2,1]}}"));
         s.Send("click play");
@@ -253,7 +253,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_TapsSelectReplaceShakeAndMatchWhileScoreComboFreezeAndTimerRun()
+    public void TapsSelectReplaceShakeAndMatchWhileScoreComboFreezeAndTimerRun()
     {
         using var s = new HostSession(Save());
         GoToLevel(s, "medium", 2);
@@ -263,7 +263,7 @@ public class JobTests
         Assert.True(TimerBar(board) < before);
         Assert.Equal("2", Label(board, "Game/Level"));
         Assert.Contains("  sprite Game/Difficulty Txt_PausedClassicMedium", board);
-        Assert.False(Shows(board, "Game/Steal")); // job 6: only a debug build has it
+        Assert.False(Shows(board, "Game/Steal")); // only a debug build has it
         var tiles = Tiles(board);
         Assert.Equal(20, tiles.Count);
         // A tile blocked at its sides, with nothing lying on it (a tap there would hit the tile on top), only shakes.
@@ -295,7 +295,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_HintCostsPointsUndoPutsThePairBackHighlightTurnsOffAndDebugBuildsSteal()
+    public void HintCostsPointsUndoPutsThePairBackHighlightTurnsOffAndDebugBuildsSteal()
     {
         using var s = OnDevice("{\"isDebugBuild\":true}");
         GoToLevel(s, "easy", 1);
@@ -319,7 +319,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_ADeadEndOpensTheShufflePopupAndShufflingLetsTheBoardBeFinished()
+    public void ADeadEndOpensTheShufflePopupAndShufflingLetsTheBoardBeFinished()
     {
         using var s = new HostSession(Save());
         GoToLevel(s, "easy", 2);
@@ -350,7 +350,7 @@ public class JobTests
 
     // "Next difficulty after the last level" needs a level 100 that the data does not hold (see the report).
     [Fact]
-    public void Job08_FinishingSavesScoreAndStarsCountsThemUpThenReplayNextAndLevelsWork()
+    public void FinishingSavesScoreAndStarsCountsThemUpThenReplayNextAndLevelsWork()
     {
         using var s = new HostSession(Save());
         GoToLevel(s, "easy", 1);
@@ -395,7 +395,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_PauseResumesRestartsAndLeavesThroughTheDialogOrAtOnceInADebugBuild()
+    public void PauseResumesRestartsAndLeavesThroughTheDialogOrAtOnceInADebugBuild()
     {
         string leave = "[dialog] alert \"Mahjong\" \"Do you really want to leave the game?\" buttons: Yes | No";
         using (var s = new HostSession(Save()))
@@ -431,7 +431,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_OptionsSetThemeAutoThemeTilesMusicAndSound()
+    public void OptionsSetThemeAutoThemeTilesMusicAndSound()
     {
         using var s = new HostSession(Save());
         GoToLevel(s, "easy", 1);
@@ -472,7 +472,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_TheZoomTipShowsOnceFromLevelThreeAndPinchZoomsAndDragPansTheBoard()
+    public void TheZoomTipShowsOnceFromLevelThreeAndPinchZoomsAndDragPansTheBoard()
     {
         // A narrow screen, so the board is shrunk to fit and can be zoomed in.
         using var s = OnDevice("{\"screen\":{\"width\":600,\"height\":1280}}", "{\"unlockedLevels\":{\"EASY\":3}}");
@@ -496,7 +496,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_ProgressOutlivesTheRunAndBeatsAnOlderExternalCopy()
+    public void ProgressOutlivesTheRunAndBeatsAnOlderExternalCopy()
     {
         string save = Save();
         int score, stars;
@@ -524,7 +524,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_LabelsComeFromTheTableInTheDevicesLanguageOrFallBack()
+    public void LabelsComeFromTheTableInTheDevicesLanguageOrFallBack()
     {
         using var s = OnDevice("{\"systemLanguage\":\"German\"}");
         var home = Show(s);
@@ -539,7 +539,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_TheThirdLaunchAsksForARatingAndNoThanksEndsIt()
+    public void TheThirdLaunchAsksForARatingAndNoThanksEndsIt()
     {
         string save = Save();
         for (int launch = 1; launch <= 6; launch++)
@@ -557,7 +557,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_AnOutdatedVersionGetsTheForcedUpdateDialogAndAFailedCheckIsLogged()
+    public void AnOutdatedVersionGetsTheForcedUpdateDialogAndAFailedCheckIsLogged()
     {
         string forced = "[dialog] alert \"\" \"This version of Mahjong is no longer supported. Please update to keep playing.\" buttons: Update now";
         using (var s = OnDevice("{\"activity\":{\"getBundleVersion\":\"2.0.11\"}}"))
@@ -577,7 +577,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_LeaderboardsSignInShowAndTakeTheScoreOnPlayGamesOrOpenThroughTheActivity()
+    public void LeaderboardsSignInShowAndTakeTheScoreOnPlayGamesOrOpenThroughTheActivity()
     {
         using (var s = OnDevice("{\"activity\":{\"useGooglePlayGames\":true}}"))
         {
@@ -594,7 +594,7 @@ public class JobTests
         }
         using (var s = new HostSession(Save("{\"levelStars\":{\"EASY\":[" + string.Join(",", Enumerable.Repeat(3, 100)) + "],\"MEDIUM\":[" + string.Join(",", Enumerable.Repeat(3, 100)) + "]}}")))
         {
-            Assert.Contains("[activity] showLeaderboards()", s.Send("click leaderboards")); // its score report: job 8
+            Assert.Contains("[activity] showLeaderboards()", s.Send("click leaderboards")); // its score report: after a finished match
             s.Send("click play");
             foreach (string item in new[] { "hard", "casino", "fruits", "fruits", "level1" })
                 s.Send("click " + item);
@@ -603,7 +603,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_AdsShowTheBannerTheHudMakesRoomFullscreenAdsFollowTheThresholdRemoveAdOnlyOnHome()
+    public void AdsShowTheBannerTheHudMakesRoomFullscreenAdsFollowTheThresholdRemoveAdOnlyOnHome()
     {
         using var s = OnDevice("{\"smartAds\":{\"attributes\":{\"levels_to_enable_fullscreen\":\"0\"},\"bannerMetrics\":{\"x\":140,\"y\":645,\"width\":1000,\"height\":75}}}");
         var start = Show(s);
@@ -624,7 +624,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_AnalyticsLogsTheSessionScreensAndGameEvents()
+    public void AnalyticsLogsTheSessionScreensAndGameEvents()
     {
         using var s = new HostSession(Save());
         var info = s.Send("click info");
@@ -640,7 +640,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_CommentsMoreGamesAndStoreLinksOpen()
+    public void CommentsMoreGamesAndStoreLinksOpen()
     {
         using var s = new HostSession(Save());
         s.Send("click info");
@@ -652,14 +652,14 @@ public class JobTests
     }
 
     [Fact]
-    public void Job21_APushNotificationIsHandedToTheNativeHelper()
+    public void APushNotificationIsHandedToTheNativeHelper()
     {
         using var s = new HostSession(Save());
         Assert.Contains("[parse] handleParsePushNotificationReceived {\"alert\":\"New levels!\"}", s.Send("push {\"alert\":\"New levels!\"}"));
     }
 
     [Fact]
-    public void Job22_TheSoundDemoButtonsPlayMusicAndEffect()
+    public void TheSoundDemoButtonsPlayMusicAndEffect()
     {
         using var s = new HostSession(Save());
         Assert.Contains("[audio] play DemoMusic", s.Send("gui PlayBackground"));
@@ -668,10 +668,10 @@ public class JobTests
 
     public class Probe : MonoBehaviour { }
 
-    // In process. AppInfo and TrackedBundleVersion are seen through the host (the version label, jobs 1 and 16; the
-    // comments link's appVersion, job 20); UniWebViewHelper only hands on Screen's size.
+    // In process. AppInfo and TrackedBundleVersion are seen through the host (the version label at the start and in the
+    // version check; the comments link's appVersion); UniWebViewHelper only hands on Screen's size.
     [Fact]
-    public void Job23_ClonerCopiesBoardsDeeplyAndTheSceneSingletonFindsItsObjectAgain()
+    public void ClonerCopiesBoardsDeeplyAndTheSceneSingletonFindsItsObjectAgain()
     {
         var piece = new MahjongPiece { value = 4, layer = 1, indexX = 2, indexY = 3, id = 7 };
         MahjongPiece[][][] copy = Cloner.cloneArray(new[] { new[] { new[] { piece, null } } });
