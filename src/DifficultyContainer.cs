@@ -24,7 +24,7 @@ public class DifficultyContainer : MonoBehaviour {
 		Transform select = this.transform.GetChild(0);
 
 		UICenterOnChild center = gameObject.GetComponent<UICenterOnChild>();
-		center.onCenter += new UICenterOnChild.OnCenterCallback(OnCenter);
+		center.onCenter += OnCenter;
 
 		Transform container = this.transform;
 		// Always take child 0, because reparenting removes it from the grid. UICenterOnChild then

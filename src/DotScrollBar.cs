@@ -20,7 +20,7 @@ public class DotScrollBar : MonoBehaviour {
 	void Start () {
 		NGUITools.SetActive(ScrollItemPrefab, false);
 
-		CenterContainer.onCenter += new UICenterOnChild.OnCenterCallback(OnCenter);
+		CenterContainer.onCenter += OnCenter;
 		EventDelegate.Add(LeftArrow.GetComponent<BaseButton>().onClick, OnLeftClick);
 		EventDelegate.Add(RightArrow.GetComponent<BaseButton>().onClick, OnRightClick);
 		EventDelegate.Add(levelItemView.onCreateLevelItems, OnCreate);
